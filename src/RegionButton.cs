@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Region button with a background image and an attention marker.
+/// </summary>
+public class RegionButton : MonoBehaviour
+{
+	public Image BackGroundImage;
+	public GameObject AttentionObject;
+
+    public void SetActiveAttention(bool value)
+    {
+        AttentionObject.SetActive(value);
+    }
+
+	public bool IsAttentionActive
+	{
+		get
+		{
+			// Reports false while any parent is inactive, even if the marker itself is on.
+			return AttentionObject.activeInHierarchy;
+		}
+	}
+
+
+}
