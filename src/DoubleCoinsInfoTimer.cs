@@ -1,5 +1,4 @@
 using System;
-using TimerController;
 using UnityEngine;
 using UnityEngine.UI;
 

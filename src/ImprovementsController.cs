@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PlayerData;
 using UnityEngine;
 
 /// <summary>
@@ -23,7 +22,7 @@ public class ImprovementsController : MonoBehaviour
         improvements = Enum.GetValues(typeof(TypeImprovement)).Cast<TypeImprovement>().ToArray();
         // Re-checks on each newly opened cat; Refresh does the same for callers without a
         // reference, and throws if no instance has woken.
-        PlayerProgressData.OpenedNewCatEvent += CheckUpgrades;
+        PlayerData.PlayerProgressData.OpenedNewCatEvent += CheckUpgrades;
         CheckUpgrades();
     }
 
@@ -39,7 +38,7 @@ public class ImprovementsController : MonoBehaviour
         {
             // The unlock flag is written straight onto this data object, so it holds only if
             // GetImprovementData returns stored data rather than a copy.
-            var data = PlayerProgressData.GetImprovementData(improvements[i]);
+            var data = PlayerData.PlayerProgressData.GetImprovementData(improvements[i]);
             if (!data.IsAccessible)
             {
                 switch (improvements[i])
@@ -47,31 +46,31 @@ public class ImprovementsController : MonoBehaviour
                     case TypeImprovement.CreatingCapsuleTime:
                         // Thresholds rise by one per upgrade: 5 opened cats unlock capsule time, 9
                         // unlock start cat level.
-                        if (PlayerProgressData.GetCountOpenedCats() >= 5)
+                        if (PlayerData.PlayerProgressData.GetCountOpenedCats() >= 5)
                         {
                             data.IsAccessible = true;
                         }
                         break;
                     case TypeImprovement.AutoCollectCoins:
-                        if (PlayerProgressData.GetCountOpenedCats() >= 6)
+                        if (PlayerData.PlayerProgressData.GetCountOpenedCats() >= 6)
                         {
                             data.IsAccessible = true;
                         }
                         break;
                     case TypeImprovement.Magnet:
-                        if (PlayerProgressData.GetCountOpenedCats() >= 7)
+                        if (PlayerData.PlayerProgressData.GetCountOpenedCats() >= 7)
                         {
                             data.IsAccessible = true;
                         }
                         break;
                     case TypeImprovement.MergeScale:
-                        if (PlayerProgressData.GetCountOpenedCats() >= 8)
+                        if (PlayerData.PlayerProgressData.GetCountOpenedCats() >= 8)
                         {
                             data.IsAccessible = true;
                         }
                         break;
                     case TypeImprovement.StartCatLevel:
-                        if (PlayerProgressData.GetCountOpenedCats() >= 9)
+                        if (PlayerData.PlayerProgressData.GetCountOpenedCats() >= 9)
                         {
                             data.IsAccessible = true;
                         }

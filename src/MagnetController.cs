@@ -253,7 +253,7 @@ public class MagnetController : MonoBehaviour
         }
         // The spark starts 0.5 above the cat and jumps to a random point within ±1 in x and 0 to
         // 1.8 above the cat.
-        newSpark.GetTransform.position = catMergedItem.Position.SetY(catMergedItem.Position.y + 0.5f);
+        newSpark.GetTransform.position = ((Vector3)catMergedItem.Position).SetY(catMergedItem.Position.y + 0.5f);
 
         newSpark.StartMoveFromCatAndJumpToProgress(new Vector2(UnityEngine.Random.Range(catMergedItem.Position.x - 1f, catMergedItem.Position.x + 1f), UnityEngine.Random.Range( catMergedItem.Position.y, catMergedItem.Position.y + 1.8f)), 0.7f);
     }
@@ -268,7 +268,7 @@ public class MagnetController : MonoBehaviour
         bool isLastCat = CatsAndUniversesDB.IsLastCatInUniverse(PlayerData.PlayerProgressData.GetActualUniverse, catDbItem);
         CatItem newCatItem = new CatItem { Id = newCatId, IdRegion = catDbItem.IdRegion,
             /*if last cat, then set position at the center of region, else put new cat near the end of merging*/
-            Position = isLastCat ? CatsLifeZone.GetCenterOfZone : newPosition };
+            Position = isLastCat ? (Vector3)CatsLifeZone.GetCenterOfZone : newPosition };
 
         if (isLastCat)
         {

@@ -1,5 +1,4 @@
 using Dordevel;
-using PlayerData;
 using UnityEngine;
 
 public class MainGameController : MonoBehaviour
@@ -73,7 +72,7 @@ public class MainGameController : MonoBehaviour
         {
             // Delay grows half an hour per AutoCollectCoins level: level 0 gives 2 h = 7200 s,
             // level 4 gives 4 h = 14400 s.
-            var time = (int) ((PlayerProgressData.GetImprovementData(TypeImprovement.AutoCollectCoins).Level * 0.5f + 2f) * 3600f);
+            var time = (int) ((PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.AutoCollectCoins).Level * 0.5f + 2f) * 3600f);
             try
             {
                 // Id 0 is cancelled first so only one comeback notification is pending.
@@ -95,7 +94,7 @@ public class MainGameController : MonoBehaviour
         else
         {
             // Banner returns on resume only for players without NoAds.
-            if (!PlayerResourcesData.NoAds)
+            if (!PlayerData.PlayerResourcesData.NoAds)
             {
                 DordevelLocator.getPlugin().ShowBanner();
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using StoreNS;
 
 /// <summary>
 /// Shows the one-time 24-hour offer after the tutorial, once a trigger fires and no popup is open.

@@ -106,7 +106,7 @@ public class TutorialHand : MonoBehaviour
 		moveTween = null;
 	}
 
-	public void Clicking(int times, Action onComplete = null)
+	public void Clicking(int times = -1, Action onComplete = null)
 	{
 		gameObject.SetActive(true);
 		StopClicking();
@@ -196,11 +196,11 @@ public class TutorialHand : MonoBehaviour
 			{
 				// Passing -1 as the start value keeps the current position and only retargets the
 				// end point.
-				toFirstPositionTween.Play(toFirstPositionTween.ChangeEndValue(getFirstPosition(), -1f, true));
+				toFirstPositionTween.ChangeEndValue(getFirstPosition(), -1f, true).Play();
 			}
 			if (toSecondPositionTween.IsPlaying())
 			{
-				toSecondPositionTween.Play(toSecondPositionTween.ChangeEndValue(getSecondPosition(), -1f, true));
+				toSecondPositionTween.ChangeEndValue(getSecondPosition(), -1f, true).Play();
 			}
 		});
 		slidingSequence.OnComplete(() =>

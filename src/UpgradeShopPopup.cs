@@ -61,7 +61,7 @@ public class UpgradeShopPopup : FallAnimationPopup
 
     private void AdRewardShowedHandler()
     {
-        Analitics.AdsShowDoubleCoins();
+        Analitics.AdsShowDoubleCoins(0);
         // The timer is created before saving so the running boost is persisted.
         TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, (int)Constants.DoubleCoinsTime);
 

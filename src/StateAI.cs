@@ -1,0 +1,6 @@
+public enum StateAI
+{
+    None = 0,
+    Idle = 1,
+    Walk = 2
+}

@@ -1,0 +1,27 @@
+public enum TypePopup
+{
+    LockRegion,
+    Magnet,
+    NoCoins,
+    NoDiamonds,
+    NewCat,
+    FailRestartGame,
+    SuccessRestartGame,
+    Settings,
+    RateUs,
+    DoubleCoins,
+    Wiki,
+    WikiDetail,
+    Upgrade,
+    CatsShop,
+    NoRoom,
+    StoreDiamonds,
+    TakeDiamondGoods,
+    NoGoodsInformation,
+    StartCollect,
+    StartCollectFail,
+    ProgressPlanet,
+    OfferPurchase,
+    Quit,
+    OfferContinueX2
+}

@@ -1,0 +1,12 @@
+public enum TypeSwipe
+{
+    None,
+    Left,
+    Right,
+    Up,
+    Down,
+    UpLeft,
+    UpRight,
+    DownLeft,
+    DownRight
+}

@@ -1,0 +1,6 @@
+public enum TypeTimer
+{
+    CreateCapsuleTimer,
+    DoubleCoinsTimer,
+    OfferPurchaseNoAdsAnd60Diamonds
+}
