@@ -223,7 +223,7 @@ public class CatController : MonoBehaviour
             var mergeCloud = MergeCloudObjectsPool.GetMergeCloud();
             mergeCloud.Show(newCatItem.Position, catDbItem.ScaleFactor * Vector3.one);
 
-            ShowCat(newCatItem, true, false);
+            ShowCat(newCatItem, false, false);
 
             // Spawns one spark. If the spark pool returns null, the spark is skipped.
             for (int i = 0; i < 1; i++)

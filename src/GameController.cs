@@ -10,6 +10,7 @@ public class GameController : MonoBehaviour
 
     [SerializeField] private CatController catController;
     [SerializeField] private CapsuleController capsuleController;
+    [SerializeField] private OldMagnetController oldMagnetController;
 
     private ChangeRegionLogic changeRegionLogic;
     private CreateCreaturesAndCapsulesLogic createCreaturesAndCapsulesLogic;
@@ -47,6 +48,8 @@ public class GameController : MonoBehaviour
         GuiController.Instance.EndChangeRegionEvent += changeRegionLogic.CompliteProcessOfChangingRegion;
 
         GuiController.Instance.StartRestartGameEvent += RestartGame;
+        oldMagnetController.Init();
+        GuiController.Instance.StartMagnetProcessEvent += new MagnetUsageLogic(catController, capsuleController, oldMagnetController, () => MagnetUsageFinishedEvent?.Invoke()).StartMagnetProcess;
 
         CatController.CatsMergedEvent += (value) =>
         {

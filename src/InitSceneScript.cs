@@ -9,6 +9,7 @@ public class InitSceneScript : MonoBehaviour
         InitGameScript.Init();
         
         DordevelLocator.getPlugin().Init();
+        StoreController.Instance.Init();
         
         DordevelLocator.getPlugin().GetGameObject().AddComponent<AmplitudeLoader>();
 

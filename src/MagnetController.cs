@@ -170,11 +170,13 @@ public class MagnetController : MonoBehaviour
                     canUseMagnet = false;
                     // get new id value and remove these cats
                     newCatId = catsForMerging[0].Id + 1;
+                    newPosition = CatsLifeZone.GetRandomVector2;
                  
                     PlayerData.PlayerResourcesData.RemoveCat(catsForMerging[0]);
                     PlayerData.PlayerResourcesData.RemoveCat(catsForMerging[1]);
 
-                    if (PlayerData.ActualRegion == 1 && newCatId >= 6)
+                    bool countedBySpark = PlayerData.ActualRegion == 1 && newCatId >= 6;
+                    if (countedBySpark)
                     {
                         CatsMerged();
                     }
@@ -188,7 +190,8 @@ public class MagnetController : MonoBehaviour
                     DOVirtual.DelayedCall(animationTime, () =>
                     {
                         //add counter for merge to scale
-                        MergeScaleController.AddMerge();
+                        if (!countedBySpark)
+                            MergeScaleController.AddMerge();
                         canUseMagnet = true;
                     });
 

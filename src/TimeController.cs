@@ -72,8 +72,8 @@ public class TimeController : MonoBehaviour, ITimeController
 
     private void FixedUpdate()
     {
-        // Advances by the fixed step once PlayerData is ready.
-        if (PlayerData.IsInited)
+        // Advances by the fixed step once PlayerData is ready and a sync time was stored.
+        if (PlayerData.IsInited && PlayerData.GetSyncTimeOfLastSave > 0)
             PlayerData.GetSyncTimeOfLastSave += Time.fixedDeltaTime;
     }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IScrollItem
+{
+    void SetNewItem(Sprite sprite, bool isOpened, bool isSelected);
+}

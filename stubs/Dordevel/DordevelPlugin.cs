@@ -1,0 +1,82 @@
+// Stand-in for the Dordevel ad/analytics plugin (namespace Dordevel): ads are always loaded, and every event,
+// banner, interstitial and rewarded video is recorded here instead of reaching a network.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Dordevel
+{
+    public static class DordevelLocator
+    {
+        private static readonly DordevelPlugin plugin = new DordevelPlugin();
+
+        public static DordevelPlugin getPlugin()
+        {
+            return plugin;
+        }
+    }
+
+    public class DordevelPlugin
+    {
+        public readonly List<KeyValuePair<string, string>> SentEvents = new List<KeyValuePair<string, string>>();
+        public bool Initialized;
+        public bool BannerShown;
+        public int InterstitialsShown;
+        public int RewardedVideosShown;
+        private GameObject gameObject;
+
+        public bool IsRewardedVideoLoaded { get { return true; } }
+
+        public bool IsInterstitialLoaded { get { return true; } }
+
+        public void Init()
+        {
+            Initialized = true;
+            GetGameObject();
+        }
+
+        public GameObject GetGameObject()
+        {
+            if (gameObject == null)
+            {
+                gameObject = new GameObject("DordevelPlugin");
+                UnityEngine.Object.DontDestroyOnLoad(gameObject);
+            }
+            return gameObject;
+        }
+
+        public void SendEvent(string name, string data)
+        {
+            SentEvents.Add(new KeyValuePair<string, string>(name, data));
+        }
+
+        // The video counts as watched to the end: the reward first, then the close.
+        public void ShowRewardedVideoAd(Action onRewarded, Action onFinished = null)
+        {
+            RewardedVideosShown++;
+            if (onRewarded != null)
+            {
+                onRewarded();
+            }
+            if (onFinished != null)
+            {
+                onFinished();
+            }
+        }
+
+        public void ShowInterstitial()
+        {
+            InterstitialsShown++;
+        }
+
+        public void ShowBanner()
+        {
+            BannerShown = true;
+        }
+
+        public void HideBanner()
+        {
+            BannerShown = false;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for the local notification plugin (LocalNotification): notifications are kept in lists, not posted.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class LocalNotification
+{
+    public enum AndroidSmallIcon { Crystal }
+
+    public class Notification
+    {
+        public int Id;
+        public long DelaySeconds;
+        public string Title;
+        public string Message;
+    }
+
+    // Notifications sent and not cancelled since.
+    public static readonly List<Notification> Scheduled = new List<Notification>();
+    // Ids passed to CancelNotification, in order.
+    public static readonly List<int> Cancelled = new List<int>();
+    public static int CancelAllCount;
+
+    public static void SendNotification(int id, long delaySeconds, string title, string message, AndroidSmallIcon smallIcon,
+        Texture2D bigIcon, bool sound, bool vibrate)
+    {
+        Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds, Title = title, Message = message });
+    }
+
+    public static void CancelNotification(int id)
+    {
+        Cancelled.Add(id);
+        Scheduled.RemoveAll(notification => notification.Id == id);
+    }
+
+    public static void CancelAllNotifications()
+    {
+        CancelAllCount++;
+        Scheduled.Clear();
+    }
+}

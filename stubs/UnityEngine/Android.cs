@@ -1,0 +1,109 @@
+// Stand-in for UnityEngine.AndroidJavaClass/AndroidJavaObject: a device stand-in that records every
+// constructor and call made through the Java bridge (AndroidJavaObject.Calls) for the host and tests.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AndroidJavaCall
+    {
+        public string ClassName;
+        public string Method;
+        public object[] Args;
+
+        public override string ToString()
+        {
+            return ClassName + "." + Method + "(" + string.Join(", ", Array.ConvertAll(Args, arg => arg == null ? "null" : arg.ToString())) + ")";
+        }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public static readonly List<AndroidJavaCall> Calls = new List<AndroidJavaCall>();
+
+        internal readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            Record("<init>", args);
+        }
+
+        internal AndroidJavaObject(string className, bool silent)
+        {
+            this.className = className;
+        }
+
+        protected void Record(string method, object[] args)
+        {
+            Calls.Add(new AndroidJavaCall { ClassName = className, Method = method, Args = args ?? new object[0] });
+        }
+
+        // Java builders (Intent.setAction, putExtra...) hand back the object itself; others give a new handle.
+        private object Result<ReturnType>(string what)
+        {
+            if (typeof(ReturnType) == typeof(AndroidJavaObject))
+            {
+                return new AndroidJavaObject(what, true);
+            }
+            if (typeof(ReturnType) == typeof(string))
+            {
+                return what;
+            }
+            return default(ReturnType);
+        }
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+            if (typeof(ReturnType) == typeof(AndroidJavaObject))
+            {
+                return (ReturnType)(object)this;
+            }
+            return (ReturnType)Result<ReturnType>(className + "." + methodName + "()");
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+        }
+
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+            return (ReturnType)Result<ReturnType>(className + "." + methodName + "()");
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+        }
+
+        public FieldType GetStatic<FieldType>(string fieldName)
+        {
+            if (typeof(FieldType) == typeof(string) && className == "android.content.Intent")
+            {
+                string value = fieldName.StartsWith("ACTION_") ? "android.intent.action." + fieldName.Substring(7)
+                    : fieldName.StartsWith("EXTRA_") ? "android.intent.extra." + fieldName.Substring(6) : fieldName;
+                return (FieldType)(object)value;
+            }
+            return (FieldType)Result<FieldType>(className + "." + fieldName);
+        }
+
+        public override string ToString()
+        {
+            return className;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, true)
+        {
+        }
+    }
+}

@@ -1,0 +1,117 @@
+// Stand-in for UnityEngine.WWW: a real HTTP GET started in the constructor. Requests to the time
+// service's host go to the address in TIME_SERVER_URL; with it unset they fail as a network error.
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private const string TimeServiceHost = "api.timeservice.example";
+        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        private readonly Task<HttpResponseMessage> request;
+        private string errorText;
+        private byte[] body = new byte[0];
+        private bool done;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            Uri target;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out target))
+            {
+                Fail("Malformed URL");
+                return;
+            }
+            if (target.Host == TimeServiceHost)
+            {
+                string server = Environment.GetEnvironmentVariable("TIME_SERVER_URL");
+                Uri serverUri;
+                if (string.IsNullOrEmpty(server) || !Uri.TryCreate(server, UriKind.Absolute, out serverUri))
+                {
+                    Fail("Cannot resolve destination host");
+                    return;
+                }
+                target = new Uri(serverUri, target.PathAndQuery);
+            }
+            request = client.GetAsync(target);
+        }
+
+        public string url { get; private set; }
+
+        // The stand-in waits for the answer (at most the client's timeout) the first time it is asked.
+        public bool isDone
+        {
+            get
+            {
+                Complete();
+                return done;
+            }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !isDone; }
+        }
+
+        public string error
+        {
+            get
+            {
+                Complete();
+                return errorText;
+            }
+        }
+
+        public byte[] bytes
+        {
+            get
+            {
+                Complete();
+                return body;
+            }
+        }
+
+        public string text
+        {
+            get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        private void Complete()
+        {
+            if (done)
+            {
+                return;
+            }
+            try
+            {
+                HttpResponseMessage response = request.GetAwaiter().GetResult();
+                if (response.IsSuccessStatusCode)
+                {
+                    body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                }
+                else
+                {
+                    errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception exception)
+            {
+                errorText = exception is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
+            }
+            done = true;
+        }
+
+        private void Fail(string message)
+        {
+            errorText = message;
+            done = true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
