@@ -282,9 +282,10 @@ public class Commands
             lines.Add(string.Format(CultureInfo.InvariantCulture, "coins: {0:0.##}  diamonds: {1}", resources.Coins, resources.Diamonds));
             lines.Add("region: " + PlayerData.ActualRegion);
         }
-        var creatures = EngineLoop.FindAll<Cat>().Where(x => x.gameObject.activeInHierarchy)
-            .GroupBy(x => x.GetId).OrderBy(x => x.Key).Select(x => "kind " + x.Key + " x" + x.Count());
+        var cats = EngineLoop.FindAll<Cat>().Where(x => x.gameObject.activeInHierarchy).ToList();
+        var creatures = cats.GroupBy(x => x.GetId).OrderBy(x => x.Key).Select(x => "kind " + x.Key + " x" + x.Count());
         lines.Add("creatures: " + string.Join(", ", creatures));
+        lines.Add("creature order (Cat N): " + string.Join(" ", cats.Select((x, i) => (i + 1) + "=kind " + x.GetId)));
         lines.Add("capsules: " + EngineLoop.FindAll<Capsule>().Count(x => x.gameObject.activeInHierarchy));
         var popups = EngineLoop.FindAll<BasePopup>().Where(x => x.gameObject.activeInHierarchy)
             .Select(x => x.GetType().Name + " (" + x.gameObject.name.Replace("(Clone)", "") + ")");

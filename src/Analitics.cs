@@ -265,7 +265,7 @@ public static class Analitics
                 { "count", PlayerData.PlayerStatisticData.GetNowSession() },       //порядковый номер сессии
                 { "money_remain", PlayerData.PlayerResourcesData.Coins },         //кол-во монет на момент начала сессии
                 { "crystal_remain", PlayerData.PlayerResourcesData.Diamonds },    //кол-во кристаллов на момент начала сессии
-                { "money_spent ", PlayerData.PlayerStatisticData.SpendedCoins },
+                { "money_spent", PlayerData.PlayerStatisticData.SpendedCoins },
                 { "crystal_spent" , PlayerData.PlayerStatisticData.SpendedDiamond }
             });
     }

@@ -42,7 +42,7 @@ public class BackPressHandler : MonoBehaviour
             DontDestroyOnLoad(gameObject);
         }
     }
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

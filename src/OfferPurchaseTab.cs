@@ -36,7 +36,7 @@ public class OfferPurchaseTab : MonoBehaviour
             return;
         }
         var timeInfo = TimeController.Instance.GetTimeLeft(timerOffer, TimeController.Instance.GetCurrentTime());
-        timerText.text = GameHelper.GetTimeStringLikeTimer(timeInfo.Hours, timeInfo.Minutes, timeInfo.Seconds);
+        timerText.text = GameHelper.GetTimeStringLikeTimer((int)timeInfo.TotalHours, timeInfo.Minutes, timeInfo.Seconds);
         if (timerOffer.IsDone == false)
             return;
 

@@ -94,7 +94,6 @@ public class Store : IStoreListener
                 else
                 {
                     Analitics.PurchaseIsBought(args.purchasedProduct.definition.id, args.purchasedProduct.receipt);
-                    Dordevel.DordevelLocator.getPlugin().SendEvent("inapp_purchased", args.purchasedProduct.receipt);
                     BuyComplite(args.purchasedProduct.definition.id);
                 }
             }

@@ -52,9 +52,6 @@ public class TabButtonSpript : MonoBehaviour
             {
                 TabOpenedEvent();
             }
-
-            // Listeners fire once and are then cleared, so subscribe again before each show.
-            TabOpenedEvent = null;
         });
     }
     
@@ -70,8 +67,6 @@ public class TabButtonSpript : MonoBehaviour
             {
                 TabHiddenEvent();
             }
-
-            TabHiddenEvent = null;
         });
     }
     
