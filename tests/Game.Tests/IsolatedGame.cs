@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+
+// One launch of the game in the test process, in its own load context so the game's static state starts fresh.
+public class IsolatedGame
+{
+    public const string ReadComics = "wait 3;press ComicsController.OnNext;press ComicsController.OnNext;press ComicsController.OnNext;wait 2";
+
+    readonly AssemblyLoadContext context;
+    readonly IDisposable timeServer;
+    readonly StringWriter output = new StringWriter();
+    readonly dynamic commands;
+
+    // timeOffset moves the time server's clock on, as coming back later does.
+    public IsolatedGame(string save, double timeOffset = 0)
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        timeServer = TimeServerStandIn.TimeServer.Start(port, timeOffset);
+        Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", save);
+        var folder = Path.GetDirectoryName(typeof(IsolatedGame).Assembly.Location);
+        context = new AssemblyLoadContext("game-" + Guid.NewGuid().ToString("N"));
+        context.Resolving += (c, name) =>
+        {
+            var path = Path.Combine(folder, name.Name + ".dll");
+            return File.Exists(path) ? c.LoadFromAssemblyPath(path) : null;
+        };
+        using (context.EnterContextualReflection())
+        {
+            Type("Scenes").GetMethod("Launch").Invoke(null, null);
+            commands = Activator.CreateInstance(Type("Commands"), (TextWriter) output);
+        }
+    }
+
+    public Type Type(string name)
+    {
+        foreach (var assemblyName in new[] { "Example", "Game", "Stubs" })
+        {
+            var type = context.LoadFromAssemblyName(new AssemblyName(assemblyName)).GetType(name);
+            if (type != null) return type;
+        }
+        throw new ArgumentException(name);
+    }
+
+    public dynamic Static(string typeName, string member)
+    {
+        var type = Type(typeName);
+        var property = type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+        return property != null ? property.GetValue(null) : type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    }
+
+    public string Run(string lines)
+    {
+        var start = output.GetStringBuilder().Length;
+        using (context.EnterContextualReflection())
+        {
+            foreach (var line in lines.Split(';'))
+            {
+                commands.Execute(line.Trim());
+            }
+        }
+        return output.ToString().Substring(start);
+    }
+
+    public void Quit()
+    {
+        using (context.EnterContextualReflection())
+        {
+            commands.Quit();
+        }
+        timeServer.Dispose();
+    }
+}
