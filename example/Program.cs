@@ -11,8 +11,9 @@ public static class Program
         var offsetText = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("TIME_OFFSET");
         var offset = string.IsNullOrEmpty(offsetText) ? 0 : double.Parse(offsetText, CultureInfo.InvariantCulture);
         var port = FreePort();
-        using (TimeServerStandIn.TimeServer.Start(port, offset))
+        using (var timeServer = TimeServerStandIn.TimeServer.Start(port, offset))
         {
+            var started = DateTime.UtcNow;
             Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
             Scenes.Launch();
             var commands = new Commands(Console.Out);
@@ -20,6 +21,8 @@ public static class Program
             while ((line = Console.ReadLine()) != null)
             {
                 Console.WriteLine("> " + line);
+                // The time service's clock runs on with game time, as a phone's clock runs with the game.
+                timeServer.OffsetSeconds = offset + UnityEngine.Time.realtimeSinceStartup - (DateTime.UtcNow - started).TotalSeconds;
                 if (!commands.Execute(line))
                 {
                     break;

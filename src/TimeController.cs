@@ -50,8 +50,8 @@ public class TimeController : MonoBehaviour, ITimeController
 
             if (syncTime.CurrentTime < timer.TimeStart)
             {
-                timer.TimeStart = timer.TimeStart / 2f;
-                timer.TimeEnd = timer.TimeEnd / 2f;
+                timer.TimeEnd += syncTime.CurrentTime - timer.TimeStart;
+                timer.TimeStart = syncTime.CurrentTime;
             }
 
             // A timer expires only once CurrentTime is strictly past TimeEnd.

@@ -74,7 +74,7 @@ namespace Dordevel
 	    //public
 	    public void Share(string text)
 	    {
-	        ShareWithPath(text, null, "image/*");
+	        ShareWithPath(text, null, "text/plain");
 	    }
 
 	    public void ShareWithPath(string text, string path, string type = "image/*")

@@ -22,10 +22,12 @@ namespace UnityEngine
         public static readonly List<AndroidJavaCall> Calls = new List<AndroidJavaCall>();
 
         internal readonly string className;
+        private readonly object[] initArgs;
 
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
+            initArgs = args;
             Record("<init>", args);
         }
 
@@ -59,6 +61,11 @@ namespace UnityEngine
             if (typeof(ReturnType) == typeof(AndroidJavaObject))
             {
                 return (ReturnType)(object)this;
+            }
+            // java.io.File.exists() looks at the file the object was made for.
+            if (className == "java.io.File" && methodName == "exists" && typeof(ReturnType) == typeof(bool))
+            {
+                return (ReturnType)(object)System.IO.File.Exists((string)initArgs[0]);
             }
             return (ReturnType)Result<ReturnType>(className + "." + methodName + "()");
         }

@@ -24,12 +24,7 @@ public class IsolatedGame
         Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", save);
         var folder = Path.GetDirectoryName(typeof(IsolatedGame).Assembly.Location);
-        context = new AssemblyLoadContext("game-" + Guid.NewGuid().ToString("N"));
-        context.Resolving += (c, name) =>
-        {
-            var path = Path.Combine(folder, name.Name + ".dll");
-            return File.Exists(path) ? c.LoadFromAssemblyPath(path) : null;
-        };
+        context = new GameContext(folder);
         using (context.EnterContextualReflection())
         {
             Type("Scenes").GetMethod("Launch").Invoke(null, null);
@@ -54,6 +49,14 @@ public class IsolatedGame
         return property != null ? property.GetValue(null) : type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
     }
 
+    public void SetStatic(string typeName, string member, object value)
+    {
+        var type = Type(typeName);
+        var property = type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+        if (property != null) property.SetValue(null, value);
+        else type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+    }
+
     public string Run(string lines)
     {
         var start = output.GetStringBuilder().Length;
@@ -74,5 +77,22 @@ public class IsolatedGame
             commands.Quit();
         }
         timeServer.Dispose();
+    }
+}
+
+// Loads the game's own assemblies afresh in each context (the default context has them too, through the references).
+class GameContext : AssemblyLoadContext
+{
+    readonly string folder;
+
+    public GameContext(string folder) : base("game-" + Guid.NewGuid().ToString("N"))
+    {
+        this.folder = folder;
+    }
+
+    protected override Assembly Load(AssemblyName name)
+    {
+        var path = Path.Combine(folder, name.Name + ".dll");
+        return (name.Name == "Example" || name.Name == "Game" || name.Name == "Stubs" || name.Name == "System.Runtime.Serialization.Formatters") && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
     }
 }
