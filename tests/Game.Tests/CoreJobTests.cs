@@ -142,9 +142,7 @@ public class CoreJobTests
         Assert.Contains("timer DoubleCoinsTimer", before);
         game.Quit();
 
-        var err = new StringWriter(); var old = Console.Error; Console.SetError(err);
         var next = new IsolatedGame(save);
-        Console.SetError(old); File.WriteAllText("/tmp/v1-err.txt", err.ToString());
         Assert.Equal(before, Saved(next));
         var screen = next.Run("wait 4;show");
         Assert.Equal(new Dictionary<int, int> { { 0, 1 }, { 1, 1 } }, Kinds(screen));

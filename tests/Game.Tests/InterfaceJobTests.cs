@@ -252,19 +252,19 @@ public class InterfaceJobTests
     }
 
     [Theory]
-    [InlineData("GuiController.OpenCatsShopPopup", "CatShopPopup", 0)]
-    [InlineData("GuiController.OpenUpgradePopup", "UpgradeShopPopup", 0)]
-    [InlineData("GuiController.OpenWikiPopup", "WikiPopup", 1)]
+    [InlineData("press GuiController.OpenCatsShopPopup", "CatShopPopup", 0)]
+    [InlineData("press GuiController.OpenUpgradePopup", "UpgradeShopPopup", 0)]
+    [InlineData("press GuiController.OpenWikiPopup", "WikiPopup", 1)]
     public void InterstitialShowsBeforeAShopOrTheWikiAtMostOncePer120Seconds(string open, string popup, int shownOnFirstOpening)
     {
         var game = InterfacePlay.AfterTutorial();
         var plugin = InterfacePlay.Plugin(game);
         var openAndClose = open + ";wait 1;press " + popup + ".Close;wait 1";
-        game.Run("wait 120;" + openAndClose);
+        game.Run("wait 121;" + openAndClose);
         Assert.Equal(shownOnFirstOpening, (int) plugin.InterstitialsShown);
         game.Run(openAndClose + ";" + openAndClose);
         Assert.Equal(1, (int) plugin.InterstitialsShown);
-        game.Run("wait 120;" + openAndClose);
+        game.Run("wait 121;" + openAndClose);
         Assert.Equal(2, (int) plugin.InterstitialsShown);
         game.Quit();
     }

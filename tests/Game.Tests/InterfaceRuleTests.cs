@@ -1,0 +1,127 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The rules the interface jobs rest on: ad cooldown branches, the tutorial's order and save, and what waits for it.
+public class InterfaceRuleTests
+{
+    const string OpenShopAndClose = "press GuiController.OpenCatsShopPopup;wait 1;press CatShopPopup.Close;wait 1";
+
+    [Fact]
+    public void InterstitialNeverShowsDuringTheTutorial()
+    {
+        var game = new IsolatedGame(GameRun.NewSave());
+        game.Run(IsolatedGame.ReadComics + ";wait 121;" + OpenShopAndClose + ";" + OpenShopAndClose
+            + ";press GuiController.OpenWikiPopup;wait 1;press WikiPopup.Close;wait 1");
+        Assert.True(game.Static("TutorialController", "Instance").IsTutorialActive());
+        Assert.Equal(0, (int) InterfacePlay.Plugin(game).InterstitialsShown);
+        game.Quit();
+    }
+
+    [Fact]
+    public void InterstitialIsSkippedForNoAdsButItsCooldownStillRestarts()
+    {
+        var game = InterfacePlay.AfterTutorial();
+        var plugin = InterfacePlay.Plugin(game);
+        InterfacePlay.Resources(game).NoAds = true;
+        game.Run("wait 121;" + OpenShopAndClose + ";" + OpenShopAndClose);
+        Assert.Equal(0, (int) plugin.InterstitialsShown);
+        InterfacePlay.Resources(game).NoAds = false;
+        game.Run(OpenShopAndClose);
+        Assert.Equal(0, (int) plugin.InterstitialsShown);
+        game.Run("wait 121;" + OpenShopAndClose);
+        Assert.Equal(1, (int) plugin.InterstitialsShown);
+        game.Quit();
+    }
+
+    [Fact]
+    public void RegionChangeShowsAnInterstitialFromTheFourthChangeOn()
+    {
+        var game = InterfacePlay.AfterTutorial();
+        var plugin = InterfacePlay.Plugin(game);
+        game.Run("wait 121;press MainGameWindow.TryChangeRegion 1;wait 2;press MainGameWindow.TryChangeRegion 0;wait 2;"
+            + "press MainGameWindow.TryChangeRegion 1;wait 2");
+        Assert.Equal(0, (int) plugin.InterstitialsShown);
+        Assert.Contains("region: 0", game.Run("press MainGameWindow.TryChangeRegion 0;wait 2;show"));
+        Assert.Equal(1, (int) plugin.InterstitialsShown);
+        game.Quit();
+    }
+
+    [Fact]
+    public void TutorialScenariosPassInOrderAndAnUnfinishedOneStartsAgainWithoutOfflineEarnings()
+    {
+        var save = GameRun.NewSave();
+        var game = new IsolatedGame(save);
+        game.Run(IsolatedGame.ReadComics + ";" + InterfacePlay.MergeTutorial);
+        var progress = InterfacePlay.Progress(game);
+        while (progress.GetCountOpenedCats() < 8)
+        {
+            progress.AddNewCatInRegion(0);
+        }
+        game.Run("press GuiController.OpenSettingsPopup;wait 1;press SimplePopup.PressNo;wait 3");
+        Assert.Equal(new[] { "Merge", "BuyCat", "BuyImprovement", "UsingMagnet", "TravelBetweenRegion" }, PassedInOrder(game));
+        Assert.Contains("popups: SimplePopup (RateUsPopup)", game.Run("pause;resume;wait 2;show"));
+        Assert.True((double) game.Static("PlayerData", "GetSyncTimeOfLastSave") > 0);
+        game.Quit();
+
+        game = new IsolatedGame(save, 3600);
+        var screen = game.Run("wait 3;show");
+        Assert.Contains("popups: SimplePopup (RateUsPopup)", screen);
+        var objects = Regex.Matches(screen, @"kind \d+ x(\d+)").Sum(x => int.Parse(x.Groups[1].Value))
+            + int.Parse(Regex.Match(screen, @"capsules: (\d+)").Groups[1].Value);
+        Assert.InRange(objects, 1, 12);
+        Assert.True(game.Static("TutorialController", "Instance").IsTutorialActive());
+        game.Run("press SimplePopup.PressYes;wait 1");
+        Assert.Equal("RateUs", PassedInOrder(game).Single());
+        Assert.True(game.Static("TutorialController", "Instance").IsTutorialPass());
+        game.Quit();
+    }
+
+    [Fact]
+    public void BackKeyAndPauseWaitForTheTutorial()
+    {
+        var game = new IsolatedGame(GameRun.NewSave());
+        game.Run(IsolatedGame.ReadComics);
+        var plugin = InterfacePlay.Plugin(game);
+        var bannerShown = (bool) plugin.BannerShown;
+        Assert.Contains("popups: \n", game.Run("back;wait 1;show").Replace("\r", ""));
+        game.Run("pause");
+        Assert.Equal(0, (int) game.Static("LocalNotification", "Scheduled").Count);
+        Assert.Equal(bannerShown, (bool) plugin.BannerShown);
+        game.Quit();
+    }
+
+    [Fact]
+    public void ResumeLeavesTheBannerHiddenForNoAds()
+    {
+        var game = InterfacePlay.AfterTutorial();
+        InterfacePlay.Resources(game).NoAds = true;
+        game.Run("pause;resume");
+        Assert.False((bool) InterfacePlay.Plugin(game).BannerShown);
+        Assert.Equal(0, (int) game.Static("LocalNotification", "Scheduled").Count);
+        game.Quit();
+    }
+
+    [Fact]
+    public void OfferTabHidesWhenItsTimerEnds()
+    {
+        var game = InterfacePlay.AfterTutorial();
+        InterfacePlay.MergeAPair(game);
+        game.Run("press OfferPurchasePopup.Close;wait 2");
+        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(InterfacePlay.Enum(game, "TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
+        var canvasGroup = InterfacePlay.FindAll(game, "OfferPurchaseTab")[0].GetComponent(game.Type("UnityEngine.CanvasGroup"));
+        Assert.True(canvasGroup.blocksRaycasts);
+        timer.TimeEnd = timer.TimeStart + 1;
+        game.Run("wait 1");
+        Assert.True(timer.IsDone);
+        Assert.False(canvasGroup.blocksRaycasts);
+        game.Quit();
+    }
+
+    // The scenarios as the analytics stand-in heard them pass, in order.
+    static string[] PassedInOrder(IsolatedGame game)
+    {
+        var events = (System.Collections.IEnumerable) game.Static("Amplitude", "Instance").LoggedEvents;
+        return events.Cast<dynamic>().Where(x => x.Key == "tutorial").Select(x => (string) x.Value["scenario"]).ToArray();
+    }
+}

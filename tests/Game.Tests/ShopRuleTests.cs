@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using Xunit;
+
+public class ShopRuleTests
+{
+    static IsolatedGame Launch(string save)
+    {
+        var game = new IsolatedGame(save ?? GameRun.NewSave());
+        game.Run(save == null ? ShopSaves.Tutorial : "wait 3");
+        return game;
+    }
+
+    [Fact]
+    public void CoinPriceRisesBy115PerCreatureBoughtOfThatKindOnly()
+    {
+        var game = Launch(ShopSaves.Five);
+        game.Run("press GuiController.OpenCatsShopPopup;wait 1");
+        var otherKind = (long) ShopSaves.All(game, "CatShopElem")[1].GetCoinsPrice;
+        for (var bought = 0; bought < 4; bought++)
+        {
+            // 560 × 1.15^n, truncated (the factors are floats: a coin lower at most).
+            Assert.InRange((long) ShopSaves.All(game, "CatShopElem")[0].GetCoinsPrice, (long) (560 * Math.Pow(1.15, bought)) - 1, (long) (560 * Math.Pow(1.15, bought)));
+            game.Run("press CatShopElem.BuyForCoins");
+        }
+        Assert.Equal(4, (int) game.Static("PlayerData", "PlayerProgressData").GetCountOfBoughtCat(0, (dynamic) Enum.Parse(game.Type("TypeMoney"), "Coin")));
+        Assert.Equal(otherKind, (long) ShopSaves.All(game, "CatShopElem")[1].GetCoinsPrice);
+        game.Quit();
+    }
+
+    [Fact]
+    public void DiamondPurchaseChargesTheDiamondPriceAndLeavesTheCoinPrice()
+    {
+        var game = Launch(ShopSaves.Five);
+        ShopSaves.Approve(game);
+        var screen = game.Run("press GuiController.OpenStoreDiamond;press StoreElem[3].TryBuy;press BasePopup.PressYes;press BasePopup.PressYes;press GuiController.OpenCatsShopPopup;wait 1;show");
+        var after = game.Run("press CatShopElem.BuyForDiamonds;show");
+        Assert.Equal(10.0 - 3, ShopSaves.Count(after, "diamonds"));
+        Assert.Equal(ShopSaves.Kind(screen, 0) + 1, ShopSaves.Kind(after, 0));
+        Assert.Equal(new[] { "560", "3" }, new[] { ShopSaves.Texts(after, "coinPriceText")[0], ShopSaves.Texts(after, "diamondPriceText")[0] });
+        game.Quit();
+    }
+
+    [Theory]
+    [InlineData("press GuiController.OpenCatsShopPopup;wait 1;press CatShopElem[5].BuyForCoins", "NoCoinsPopup")]
+    [InlineData("press GuiController.OpenCatsShopPopup;wait 1;press CatShopElem.BuyForDiamonds", "NoDiamondsPopup")]
+    [InlineData("press GuiController.OpenUpgradePopup;wait 1;press UpgradeShopElement.TryBuy;press UpgradeShopElement.TryBuy", "NoCoinsPopup")]
+    public void TooLittleMoneyOpensItsShortagePopupAndBuysNothing(string commands, string popup)
+    {
+        var game = Launch(ShopSaves.Five);
+        var screen = game.Run("show");
+        var after = game.Run(commands + ";wait 1;show");
+        Assert.Equal(new[] { "SimplePopup (" + popup + ")" }, ShopSaves.Popups(after));
+        Assert.Equal(ShopSaves.Cats(screen).Count, ShopSaves.Cats(after).Count);
+        Assert.Equal(0.0, ShopSaves.Count(after, "diamonds"));
+        Assert.InRange((int) ShopSaves.Improvement(game, "CreatingCapsuleTime").Level, 0, 1);
+        game.Quit();
+    }
+
+    [Fact]
+    public void NoRoomInTheKindsRegionOpensNoRoomAndChargesNothing()
+    {
+        var game = Launch(ShopSaves.Five);
+        var screen = game.Run("wait 200;show");
+        Assert.Equal(16.0, ShopSaves.Count(screen, "capsules") + ShopSaves.Cats(screen).Count);
+        var after = game.Run("press GuiController.OpenCatsShopPopup;wait 1;press CatShopElem.BuyForCoins;wait 1;show");
+        Assert.Equal(new[] { "NoRoomPopup (NoRoomPopup)" }, ShopSaves.Popups(after));
+        Assert.Equal(ShopSaves.Cats(screen).Count, ShopSaves.Cats(after).Count);
+        Assert.True(ShopSaves.Count(after, "coins") > ShopSaves.Count(screen, "coins"));
+        game.Quit();
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AdOfferShowsFromTheSecondSession(bool secondSession)
+    {
+        var game = Launch(secondSession ? ShopSaves.Five : null);
+        game.Run("press GuiController.OpenCatsShopPopup;wait 1");
+        var offers = ShopSaves.All(game, "CatShopElem").Select(x => (bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf).ToArray();
+        Assert.Equal(secondSession ? 5 : 2, offers.Length);
+        Assert.All(offers, x => Assert.Equal(secondSession, x));
+        game.Quit();
+    }
+
+    [Fact]
+    public void AdOfferEndsAfterTwoAdsARun()
+    {
+        var save = ShopSaves.Five;
+        var game = Launch(save);
+        var screen = game.Run("press GuiController.OpenCatsShopPopup;wait 1;show");
+        var after = game.Run("press CatShopElem.BuyForAds;press CatShopElem.BuyForAds;show");
+        Assert.Equal(ShopSaves.Kind(screen, 0) + 2, ShopSaves.Kind(after, 0));
+        Assert.All(ShopSaves.All(game, "CatShopElem"), x => Assert.False((bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf));
+        game.Quit();
+        game = Launch(save);
+        game.Run("press GuiController.OpenCatsShopPopup;wait 1");
+        Assert.All(ShopSaves.All(game, "CatShopElem"), x => Assert.True((bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf));
+        game.Quit();
+    }
+
+    // Kinds past the saves' own are opened as a merge opens them (AddNewCatInRegion), in their regions (six a region).
+    [Theory]
+    [InlineData(2, new string[0])]
+    [InlineData(5, new[] { "CreatingCapsuleTime" })]
+    [InlineData(6, new[] { "CreatingCapsuleTime", "AutoCollectCoins" })]
+    [InlineData(7, new[] { "CreatingCapsuleTime", "AutoCollectCoins", "Magnet" })]
+    [InlineData(8, new[] { "CreatingCapsuleTime", "AutoCollectCoins", "Magnet", "MergeScale" })]
+    [InlineData(9, new[] { "StartCatLevel", "CreatingCapsuleTime", "AutoCollectCoins", "Magnet", "MergeScale" })]
+    public void ImprovementsBecomeAccessibleAtFiveToNineOpenedKinds(int kinds, string[] rows)
+    {
+        var game = Launch(kinds < 5 ? null : kinds < 7 ? ShopSaves.Five : ShopSaves.Seven);
+        var progress = game.Static("PlayerData", "PlayerProgressData");
+        for (int opened = progress.GetCountOpenedCats(); opened < kinds; opened++)
+        {
+            progress.AddNewCatInRegion(opened / 6);
+        }
+        game.Run("press GuiController.OpenUpgradePopup;wait 1");
+        Assert.Equal(rows, ShopSaves.All(game, "UpgradeShopElement").Select(x => (string) x.gameObject.name));
+        game.Quit();
+    }
+
+    [Theory]
+    [InlineData(1, "CreatingCapsuleTime", 2000, "8,000")]
+    [InlineData(2, "AutoCollectCoins", 5000, "20,000")]
+    [InlineData(3, "Magnet", 15000, "60,000")]
+    public void ImprovementLevelCostsItsImprovementsDbPrice(int row, string type, int price, string nextPrice)
+    {
+        var game = Launch(ShopSaves.Seven);
+        var screen = game.Run("press GuiController.OpenUpgradePopup;wait 1;show");
+        Assert.Equal(price.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), ShopSaves.Texts(screen, "priceText")[row - 1]);
+        var after = game.Run("press UpgradeShopElement[" + row + "].TryBuy;show");
+        Assert.InRange(ShopSaves.Count(screen, "coins") - ShopSaves.Count(after, "coins"), price - 1000, price);
+        Assert.Equal(1, (int) ShopSaves.Improvement(game, type).Level);
+        Assert.Equal("1", ShopSaves.Texts(after, "levelText")[row - 1]);
+        Assert.Equal(nextPrice, ShopSaves.Texts(after, "priceText")[row - 1]);
+        game.Quit();
+    }
+
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(5)]
+    public void PurchaseAnsweredUnpaidCreditsNothing(int row)
+    {
+        var game = Launch(ShopSaves.Five);
+        var after = game.Run("press GuiController.OpenStoreDiamond;wait 1;press StoreElem[" + row + "].TryBuy;wait 1;show");
+        Assert.Equal(0.0, ShopSaves.Count(after, "diamonds"));
+        Assert.False((bool) game.Static("PlayerData", "PlayerResourcesData").NoAds);
+        Assert.Equal(new[] { "StoreDiamondPopup (StoreDiamondsPopup)" }, ShopSaves.Popups(after));
+        Assert.False((bool) game.Static("StoreElem", "IsPurchaseProcess"));
+        game.Quit();
+    }
+}
