@@ -79,6 +79,19 @@ public class CoreRuleTests
         game.Quit();
     }
 
+    [Fact]
+    public void WithTheStartCatLevelUpgradeACapsuleHatchesItsKind()
+    {
+        var game = Veteran(3, g =>
+        {
+            var upgrade = g.Static("PlayerData", "PlayerProgressData").GetImprovementData(Enum(g, "TypeImprovement", "StartCatLevel"));
+            upgrade.IsBoughtForUsing = true;
+            upgrade.HardSetLevel(2);
+        });
+        Assert.Equal(new System.Collections.Generic.Dictionary<int, int> { { 2, 1 } }, Kinds(game.Run("wait 10;tap Capsule 1;show")));
+        game.Quit();
+    }
+
     [Theory]
     [InlineData(15, false)]
     [InlineData(16, true)]
