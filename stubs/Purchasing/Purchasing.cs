@@ -150,6 +150,8 @@ namespace UnityEngine.Purchasing
             }
             var store = new StandInStore(listener, builder.Definitions);
             listener.OnInitialized(store, store);
+            // A new install gets the account's owned products delivered again, as the phone's store does.
+            store.RestoreTransactions(null);
         }
     }
 

@@ -14,7 +14,7 @@ public class IsolatedGame
     readonly dynamic commands;
 
     // timeOffset moves the time server's clock on, as coming back later does.
-    public IsolatedGame(string save, double timeOffset = 0)
+    public IsolatedGame(string save, double timeOffset = 0, Action<IsolatedGame> beforeLaunch = null)
     {
         var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         listener.Start();
@@ -27,6 +27,7 @@ public class IsolatedGame
         context = new GameContext(folder);
         using (context.EnterContextualReflection())
         {
+            beforeLaunch?.Invoke(this);
             Type("Scenes").GetMethod("Launch").Invoke(null, null);
             commands = Activator.CreateInstance(Type("Commands"), (TextWriter) output);
         }

@@ -151,4 +151,13 @@ public class ShopRuleTests
         Assert.False((bool) game.Static("StoreElem", "IsPurchaseProcess"));
         game.Quit();
     }
+
+    [Fact]
+    public void ANewInstallGetsTheOwnedNoAdsBackAsARestore()
+    {
+        var game = new IsolatedGame(GameRun.NewSave(), 0, g => g.Static("UnityEngine.Purchasing.StandInStore", "ApprovedPurchases").Add("com.selrarel.spacecats.noads"));
+        Assert.True((bool) game.Static("PlayerData", "PlayerResourcesData").NoAds);
+        Assert.Contains(((System.Collections.IEnumerable) game.Static("Amplitude", "Instance").LoggedEvents).Cast<object>(), e => e.ToString().Contains("restore"));
+        game.Quit();
+    }
 }
