@@ -124,6 +124,7 @@ public class MainGameWindow : MonoBehaviour
 
     public void RefreshAttentions()
     {
+        shopsButtons.RefreshAttentions();
     }
     
     public Vector3 GetProgressPosition

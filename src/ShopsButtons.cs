@@ -56,6 +56,6 @@ public class ShopsButtons : MonoBehaviour
 
 	public void ShowMagnetButton()
 	{
-		
+		GuiController.Instance.MainGameWindow.SetActiveMagnetButton(true);
 	}
 }
