@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Screen;
 
 // Jobs 2-5, 21 and 26 played through the example's commands, one launch per IsolatedGame.
 public class CoreJobTests
@@ -10,36 +10,6 @@ public class CoreJobTests
     // The Merge tutorial: two capsules opened, their kittens merged, the NewCat popups closed.
     public const string Tutorial = IsolatedGame.ReadComics + ";tap Capsule 1;wait 1;press NewCatPopup.Close;wait 1;tap Capsule 1;wait 1;"
         + "drag Cat 1 Cat 2;wait 2;press NewCatPopup.Close;wait 1";
-
-    public static string Line(string screen, string name)
-    {
-        var line = screen.Split('\n').Select(x => x.TrimEnd('\r')).LastOrDefault(x => x.StartsWith(name + ": "));
-        return line == null ? null : line.Substring(name.Length + 2);
-    }
-
-    // Creature counts by kind, as "show" lists them.
-    public static Dictionary<int, int> Kinds(string screen)
-    {
-        return Regex.Matches(Line(screen, "creatures"), @"kind (\d+) x(\d+)")
-            .ToDictionary(x => int.Parse(x.Groups[1].Value), x => int.Parse(x.Groups[2].Value));
-    }
-
-    // The numbers of the creatures of a kind, for "tap Cat N" and "drag Cat N Cat M".
-    public static int[] Numbers(string screen, int kind)
-    {
-        return Regex.Matches(Line(screen, "creature order (Cat N)"), @"(\d+)=kind (\d+)")
-            .Where(x => int.Parse(x.Groups[2].Value) == kind).Select(x => int.Parse(x.Groups[1].Value)).ToArray();
-    }
-
-    public static int Capsules(string screen)
-    {
-        return int.Parse(Line(screen, "capsules"));
-    }
-
-    public static dynamic Resources(IsolatedGame game)
-    {
-        return game.Static("PlayerData", "PlayerResourcesData");
-    }
 
     [Fact]
     public void CapsulesAppearEveryTenSecondsWhileRegionZeroHoldsUnderSixteen()
@@ -67,17 +37,17 @@ public class CoreJobTests
         var game = new IsolatedGame(save);
         var before = game.Run(Tutorial + ";wait 5;show");
         Assert.Equal(new Dictionary<int, int> { { 1, 1 } }, Kinds(before));
-        dynamic capsule = Objects(game, "Capsule")[0].transform.localPosition;
+        dynamic capsule = game.FindAll("Capsule")[0].transform.localPosition;
 
         var after = game.Run("tap Capsule 1;show");
         Assert.Equal(1, Kinds(after)[0]);
         Assert.Equal(Capsules(before) - 1, Capsules(after));
-        dynamic cat = Objects(game, "Cat").Single(x => x.GetComponent(game.Type("Cat")).GetId == 0).transform.localPosition;
+        dynamic cat = game.FindAll("Cat").Single(x => x.GetId == 0).transform.localPosition;
         Assert.True(Math.Abs(cat.x - capsule.x) < 0.01 && Math.Abs(cat.y - capsule.y) < 0.01);
         game.Quit();
 
         var next = new IsolatedGame(save);
-        Assert.Equal(1, Resources(next).GetCountCatsById(0));
+        Assert.Equal(1, next.Resources().GetCountCatsById(0));
         Assert.Equal(1, Kinds(next.Run("wait 4;show"))[0]);
         next.Quit();
     }
@@ -109,7 +79,7 @@ public class CoreJobTests
         screen = game.Run("drag Cat " + Numbers(screen, 0)[0] + " Cat " + Numbers(screen, 0)[1] + ";wait 2;show");
         screen = game.Run("drag Cat " + Numbers(screen, 1)[0] + " Cat " + Numbers(screen, 1)[1] + ";wait 2;press NewCatPopup.Close;show");
         Assert.Equal(new Dictionary<int, int> { { 0, 2 }, { 2, 1 } }, Kinds(screen));
-        var resources = Resources(game);
+        var resources = game.Resources();
         Assert.Equal(2 * 1 + 7, (int) resources.CoinsPerSecond);
         double coins = resources.Coins;
         game.Run("wait 10");
@@ -136,7 +106,7 @@ public class CoreJobTests
         var game = new IsolatedGame(save);
         game.Run(Tutorial + ";wait 5;tap Capsule 1;tap Cat 1;tap Cat 2;press GuiController.OpenSettingsPopup;press SettingsController.ToggleSound;"
             + "press SettingsController.Close;press GuiController.OpenUpgradePopup;press UpgradeShopPopup.BuyDoubleCoins;wait 3");
-        game.Static("PlayerData", "PlayerProgressData").GetImprovementData(Enum(game, "TypeImprovement", "Magnet")).AddLevel();
+        game.Improvement("Magnet").AddLevel();
         var before = Saved(game);
         Assert.Contains("timer DoubleCoinsTimer", before);
         game.Quit();
@@ -153,16 +123,16 @@ public class CoreJobTests
     // What the save holds, a line each.
     static string Saved(IsolatedGame game)
     {
-        var resources = Resources(game);
-        var progress = game.Static("PlayerData", "PlayerProgressData");
+        var resources = game.Resources();
+        var progress = game.Progress();
         var statistics = game.Static("PlayerData", "PlayerStatisticData");
         var lines = new List<string> { "coins " + resources.Coins + " diamonds " + resources.Diamonds, "sound " + game.Static("PlayerData", "SoundVolume") };
         foreach (var cat in resources.GetCatsInRegion(0)) lines.Add("cat " + cat.Id + " at " + cat.Position.x + "," + cat.Position.y);
         foreach (var capsule in resources.GetCapsulesArray()) lines.Add("capsule " + capsule.Index + " at " + capsule.Position.x + "," + capsule.Position.y);
-        lines.Add("magnet level " + progress.GetImprovementData(Enum(game, "TypeImprovement", "Magnet")).Level);
-        lines.Add("merge tutorial passed " + progress.IsTypeTutorialScenarioPassed(Enum(game, "TypeTutorialScenario", "Merge")));
+        lines.Add("magnet level " + game.Improvement("Magnet").Level);
+        lines.Add("merge tutorial passed " + progress.IsTypeTutorialScenarioPassed(game.Enum("TypeTutorialScenario", "Merge")));
         lines.Add("taps " + statistics.CountGlobalTappedCats + " comics " + statistics.IsComicsShown);
-        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(Enum(game, "TypeTimer", "DoubleCoinsTimer"));
+        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(game.Enum("TypeTimer", "DoubleCoinsTimer"));
         lines.Add(timer == null ? "no timer" : "timer " + timer.GetTypeTimer + " " + timer.TimeStart + "-" + timer.TimeEnd + " done " + timer.IsDone);
         return string.Join("\n", lines);
     }
@@ -174,7 +144,7 @@ public class CoreJobTests
         // A first session keeps a sync time once focus comes back after the tutorial.
         var screen = game.Run(Tutorial + ";wait 10;pause;resume;wait 2;show");
         Assert.True(Capsules(screen) + 1 < 16);
-        using (var later = Serve(600))
+        using (var later = IsolatedGame.Serve(600))
         {
             screen = game.Run("pause;resume;wait 2;show");
             var sync = game.Static("SynchronizedTime", "instance");
@@ -184,27 +154,5 @@ public class CoreJobTests
         // Five minutes away (half the ten) make capsules up to the region's 16 objects.
         Assert.Equal(16, Capsules(screen) + 1);
         game.Quit();
-    }
-
-    // A time server of our own, its clock moved on; the game asks it from now on.
-    public static IDisposable Serve(double offset)
-    {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
-        listener.Stop();
-        Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
-        return TimeServerStandIn.TimeServer.Start(port, offset);
-    }
-
-    public static dynamic Enum(IsolatedGame game, string type, string value)
-    {
-        return System.Enum.Parse(game.Type(type), value);
-    }
-
-    public static List<dynamic> Objects(IsolatedGame game, string type)
-    {
-        var found = (System.Collections.IEnumerable) game.Type("Commands").GetMethod("FindObjects").Invoke(null, new object[] { type });
-        return found.Cast<dynamic>().ToList();
     }
 }

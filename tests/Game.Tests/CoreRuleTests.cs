@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using static CoreJobTests;
+using static Screen;
 
 // The rules under the capsule, merge, tap, save and time-sync jobs.
 public class CoreRuleTests
@@ -15,11 +16,8 @@ public class CoreRuleTests
     {
         var game = new IsolatedGame(GameRun.NewSave());
         game.Static("PlayerData", "PlayerStatisticData").IsComicsShown = true;
-        var progress = game.Static("PlayerData", "PlayerProgressData");
-        foreach (var scenario in System.Enum.GetValues(game.Type("TypeTutorialScenario")).Cast<object>().Skip(1))
-        {
-            progress.SetTypeTutorialScenarioAsPass((dynamic) scenario);
-        }
+        game.PassTutorialScenarios();
+        var progress = game.Progress();
         for (var kind = 0; kind < openedKinds; kind++)
         {
             progress.AddNewCatInRegion(Region(game, kind));
@@ -28,10 +26,7 @@ public class CoreRuleTests
         {
             for (var n = 0; n < creatures[i + 1]; n++)
             {
-                dynamic cat = Activator.CreateInstance(game.Type("CatItem"));
-                cat.Id = creatures[i];
-                cat.IdRegion = Region(game, creatures[i]);
-                Resources(game).AddNewCat(cat);
+                game.AddCat(creatures[i], Region(game, creatures[i]));
             }
         }
         seed?.Invoke(game);
@@ -75,7 +70,7 @@ public class CoreRuleTests
         var screen = game.Run("wait 200;show");
         Assert.Equal(13, Capsules(screen));
         Assert.Equal("full", Line(screen, "text fullTextImage"));
-        Assert.Equal(4, Resources(game).GetCountCatsByRegion(1));
+        Assert.Equal(4, game.Resources().GetCountCatsByRegion(1));
         game.Quit();
     }
 
@@ -84,7 +79,7 @@ public class CoreRuleTests
     {
         var game = Veteran(3, g =>
         {
-            var upgrade = g.Static("PlayerData", "PlayerProgressData").GetImprovementData(Enum(g, "TypeImprovement", "StartCatLevel"));
+            var upgrade = g.Improvement("StartCatLevel");
             upgrade.IsBoughtForUsing = true;
             upgrade.HardSetLevel(2);
         });
@@ -101,7 +96,7 @@ public class CoreRuleTests
         var screen = game.Run("show");
         screen = game.Run(Drag(screen, 5) + ";wait 2;show");
         Assert.Equal(noRoom, Line(screen, "popups").Contains("NoRoomPopup"));
-        Assert.Equal(noRoom ? 2 : 0, Resources(game).GetCountCatsById(5));
+        Assert.Equal(noRoom ? 2 : 0, game.Resources().GetCountCatsById(5));
         game.Quit();
     }
 
@@ -114,8 +109,8 @@ public class CoreRuleTests
         var screen = game.Run("press MainGameWindow.TryChangeRegion 3;wait 2;show");
         Assert.Equal(2, Kinds(screen)[23]);
         game.Run(Drag(screen, 23) + ";press NewCatPopup.Close;wait 2");
-        Assert.Equal(1, Resources(game).GetCountCatsById(24));
-        Assert.Equal(1 + owned, game.Static("PlayerData", "PlayerProgressData").GetCountOpenedCatsInRegion(4));
+        Assert.Equal(1, game.Resources().GetCountCatsById(24));
+        Assert.Equal(1 + owned, game.Progress().GetCountOpenedCatsInRegion(4));
         game.Quit();
     }
 
@@ -124,24 +119,22 @@ public class CoreRuleTests
     {
         var game = Veteran(3, g =>
         {
-            var progress = g.Static("PlayerData", "PlayerProgressData");
-            progress.GetImprovementData(Enum(g, "TypeImprovement", "MergeScale")).IsBoughtForUsing = true;
-            progress.MergeCount = 28;
+            g.Improvement("MergeScale").IsBoughtForUsing = true;
+            g.Progress().MergeCount = 28;
         }, 1, 4);
-        var progress = game.Static("PlayerData", "PlayerProgressData");
+        var progress = game.Progress();
         var screen = game.Run(Drag(game.Run("show"), 1) + ";wait 2");
         Assert.Equal(29, progress.MergeCount);
-        Assert.Equal(0UL, Resources(game).Diamonds);
+        Assert.Equal(0UL, game.Resources().Diamonds);
         game.Run(Drag(screen, 1) + ";wait 3");
         Assert.Equal(0, progress.MergeCount);
-        Assert.Equal(1UL, Resources(game).Diamonds);
+        Assert.Equal(1UL, game.Resources().Diamonds);
         game.Quit();
     }
 
     static bool X2(IsolatedGame game)
     {
-        var cat = Objects(game, "Cat")[0].GetComponent(game.Type("Cat"));
-        return ((dynamic) game.Type("Cat").GetField("catMoneyGeneratorLogic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cat)).IsX2Effect;
+        return game.Field(game.FindAll("Cat")[0], "catMoneyGeneratorLogic").IsX2Effect;
     }
 
     [Fact]
@@ -201,7 +194,7 @@ public class CoreRuleTests
         Assert.False(sync.IsTimeSynced);
         Assert.InRange(asked, 3, 5);
         Assert.True(Capsules(screen) + 1 < 16);
-        using (Serve(600))
+        using (IsolatedGame.Serve(600))
         {
             screen = game.Run("wait 2;show");
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // Plays the interface jobs (wiki, offer, settings, tutorial, back key, pause, ads, share, analytics) as a player would.
@@ -22,44 +21,12 @@ public static class InterfacePlay
         game.Run(IsolatedGame.ReadComics + ";" + MergeTutorial);
         foreach (var name in LaterScenarios)
         {
-            Progress(game).SetTypeTutorialScenarioAsPass(Enum(game, "TypeTutorialScenario", name));
+            game.Progress().SetTypeTutorialScenarioAsPass(game.Enum("TypeTutorialScenario", name));
         }
         game.Quit();
         game = new IsolatedGame(save, timeOffset);
         game.Run("wait 3");
         return game;
-    }
-
-    public static dynamic Enum(IsolatedGame game, string type, string name)
-    {
-        return System.Enum.Parse(game.Type(type), name);
-    }
-
-    public static dynamic Progress(IsolatedGame game)
-    {
-        return game.Static("PlayerData", "PlayerProgressData");
-    }
-
-    public static dynamic Resources(IsolatedGame game)
-    {
-        return game.Static("PlayerData", "PlayerResourcesData");
-    }
-
-    public static dynamic Plugin(IsolatedGame game)
-    {
-        return game.Static("Dordevel.DordevelLocator", "plugin");
-    }
-
-    public static dynamic[] FindAll(IsolatedGame game, string type)
-    {
-        var findAll = game.Type("UnityEngine.EngineLoop").GetMethod("FindAll").MakeGenericMethod(game.Type(type));
-        return ((System.Collections.IEnumerable) findAll.Invoke(null, new object[] { false })).Cast<dynamic>().ToArray();
-    }
-
-    public static dynamic Field(object target, string name)
-    {
-        return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-            | System.Reflection.BindingFlags.Public).GetValue(target);
     }
 
     public static List<string> AmplitudeEvents(IsolatedGame game)
@@ -73,7 +40,7 @@ public static class InterfacePlay
     {
         for (var attempt = 0; attempt < 6; attempt++)
         {
-            var order = Regex.Matches(game.Run("show"), @"(\d+)=kind (\d+)").Select(x => x.Groups[2].Value).ToList();
+            var order = Screen.Cats(game.Run("show"));
             var first = order.FindIndex(x => order.Count(y => y == x) > 1);
             if (first >= 0)
             {
@@ -95,8 +62,8 @@ public class InterfaceJobTests
         var game = InterfacePlay.AfterTutorial();
         var list = game.Run("press GuiController.OpenWikiPopup;wait 1;show");
         Assert.Contains("text openText: open 2/25", list);
-        Assert.Equal(25, InterfacePlay.FindAll(game, "WikiCatButtonScript").Length);
-        Assert.True(InterfacePlay.Progress(game).AreThereAnyNotShowedTypeCatInWiki());
+        Assert.Equal(25, game.FindAll("WikiCatButtonScript").Length);
+        Assert.True(game.Progress().AreThereAnyNotShowedTypeCatInWiki());
 
         var detail = game.Run("tap WikiCatButtonScript 2;wait 1;show");
         Assert.Contains("popups: WikiDetailPopup", detail);
@@ -109,7 +76,7 @@ public class InterfaceJobTests
         Assert.Contains("text metersText: ?", locked);
         var first = game.Run("press WikiDetailPopup.PrevCat;press WikiDetailPopup.PrevCat;wait 1;show");
         Assert.Contains("text nameText: Kitten", first);
-        Assert.False(InterfacePlay.Progress(game).AreThereAnyNotShowedTypeCatInWiki());
+        Assert.False(game.Progress().AreThereAnyNotShowedTypeCatInWiki());
         Assert.Contains("popups: WikiPopup", game.Run("press WikiDetailPopup.PressNo;wait 1;show"));
         game.Quit();
     }
@@ -120,20 +87,20 @@ public class InterfaceJobTests
         var game = InterfacePlay.AfterTutorial();
         InterfacePlay.MergeAPair(game);
         Assert.Contains("popups: OfferPurchasePopup", game.Run("show"));
-        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(InterfacePlay.Enum(game, "TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
+        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(game.Enum("TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
         Assert.True(timer.IsPause);
 
         var tabShown = game.Run("press OfferPurchasePopup.Close;wait 2;show");
         Assert.Contains("text timerText: 23:59:", tabShown);
-        var tab = InterfacePlay.FindAll(game, "OfferPurchaseTab")[0];
-        Assert.Equal(1f, (float) InterfacePlay.Field(tab, "ches").localScale.x);
+        var tab = game.FindAll("OfferPurchaseTab")[0];
+        Assert.Equal(1f, (float) game.Field(tab, "ches").localScale.x);
         var canvasGroup = tab.GetComponent(game.Type("UnityEngine.CanvasGroup"));
         Assert.True(canvasGroup.blocksRaycasts);
 
         game.Run("press MainGameWindow.TryOpenOfferPopup;wait 2");
-        game.SetStatic("UnityEngine.Purchasing.StandInStore", "ApproveNextPurchase", true);
+        game.Approve();
         game.Run("press StoreElem.TryBuy;wait 2");
-        Assert.True(InterfacePlay.Resources(game).NoAds);
+        Assert.True(game.Resources().NoAds);
         Assert.False(canvasGroup.blocksRaycasts);
         Assert.True(timer.IsDone);
         game.Quit();
@@ -170,7 +137,7 @@ public class InterfaceJobTests
         var save = GameRun.NewSave();
         var game = new IsolatedGame(save);
         game.Run(IsolatedGame.ReadComics + ";tap Capsule 1;wait 2;press NewCatPopup.PressYes;wait 1;tap Capsule 1;wait 2");
-        var hand = InterfacePlay.FindAll(game, "TutorialHand")[0];
+        var hand = game.FindAll("TutorialHand")[0];
         var handStart = hand.transform.position;
         game.Run("wait 0.5");
         Assert.True(hand.gameObject.activeInHierarchy);
@@ -178,10 +145,10 @@ public class InterfaceJobTests
         game.Run("drag Cat 1 Cat 2;wait 2;press NewCatPopup.PressYes;wait 2");
         Assert.False(hand.gameObject.activeInHierarchy);
 
-        var progress = InterfacePlay.Progress(game);
-        var resources = InterfacePlay.Resources(game);
+        var progress = game.Progress();
+        var resources = game.Resources();
         var shops = game.Static("GuiController", "Instance").MainGameWindow.GetShopsButtons;
-        Func<string, bool> passed = name => progress.IsTypeTutorialScenarioPassed(InterfacePlay.Enum(game, "TypeTutorialScenario", name));
+        Func<string, bool> passed = name => progress.IsTypeTutorialScenarioPassed(game.Enum("TypeTutorialScenario", name));
         Func<int, double> openKindsTo = count =>
         {
             while (progress.GetCountOpenedCats() < count)
@@ -197,11 +164,11 @@ public class InterfaceJobTests
         Assert.False(passed("BuyCat"));
         Assert.InRange(openKindsTo(4), 2000, 2050);
         Assert.True(passed("BuyCat"));
-        Assert.True(Field(shops, "catShopButton").gameObject.activeSelf);
-        Assert.False(Field(shops, "upgradeButton").gameObject.activeSelf);
+        Assert.True(game.Field(shops, "catShopButton").gameObject.activeSelf);
+        Assert.False(game.Field(shops, "upgradeButton").gameObject.activeSelf);
         Assert.InRange(openKindsTo(5), 3000, 3050);
         Assert.True(passed("BuyImprovement"));
-        Assert.True(Field(shops, "upgradeButton").gameObject.activeSelf);
+        Assert.True(game.Field(shops, "upgradeButton").gameObject.activeSelf);
         openKindsTo(7);
         Assert.True(passed("UsingMagnet") && passed("TravelBetweenRegion"));
         Assert.False(passed("RateUs"));
@@ -238,8 +205,8 @@ public class InterfaceJobTests
     public void PauseSchedulesTheComebackNotificationAndResumeCancelsIt(int autoCollectLevel, long delaySeconds)
     {
         var game = InterfacePlay.AfterTutorial();
-        InterfacePlay.Progress(game).GetImprovementData(InterfacePlay.Enum(game, "TypeImprovement", "AutoCollectCoins")).HardSetLevel(autoCollectLevel);
-        var plugin = InterfacePlay.Plugin(game);
+        game.Improvement("AutoCollectCoins").HardSetLevel(autoCollectLevel);
+        var plugin = game.Plugin();
         var scheduled = game.Static("LocalNotification", "Scheduled");
         game.Run("pause");
         Assert.Equal(1, (int) scheduled.Count);
@@ -258,7 +225,7 @@ public class InterfaceJobTests
     public void InterstitialShowsBeforeAShopOrTheWikiAtMostOncePer120Seconds(string open, string popup, int shownOnFirstOpening)
     {
         var game = InterfacePlay.AfterTutorial();
-        var plugin = InterfacePlay.Plugin(game);
+        var plugin = game.Plugin();
         var openAndClose = open + ";wait 1;press " + popup + ".Close;wait 1";
         game.Run("wait 121;" + openAndClose);
         Assert.Equal(shownOnFirstOpening, (int) plugin.InterstitialsShown);
@@ -283,7 +250,7 @@ public class InterfaceJobTests
         Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", calls());
         Assert.DoesNotContain(calls(), x => x.Contains("extra.STREAM"));
 
-        var share = InterfacePlay.FindAll(game, "Dordevel.ShareController")[0];
+        var share = game.FindAll("Dordevel.ShareController")[0];
         share.ShareWithTexture("My cats", (dynamic) Activator.CreateInstance(game.Type("UnityEngine.Texture2D")));
         game.Run("wait 1");
         var screenshot = Assert.Single(Directory.GetFiles(save, "s_*.png"));
@@ -316,10 +283,5 @@ public class InterfaceJobTests
             Assert.Empty(events);
         }
         game.Quit();
-    }
-
-    static dynamic Field(object target, string name)
-    {
-        return InterfacePlay.Field(target, name);
     }
 }

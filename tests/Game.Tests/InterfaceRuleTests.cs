@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // The rules the interface jobs rest on: ad cooldown branches, the tutorial's order and save, and what waits for it.
@@ -14,7 +13,7 @@ public class InterfaceRuleTests
         game.Run(IsolatedGame.ReadComics + ";wait 121;" + OpenShopAndClose + ";" + OpenShopAndClose
             + ";press GuiController.OpenWikiPopup;wait 1;press WikiPopup.Close;wait 1");
         Assert.True(game.Static("TutorialController", "Instance").IsTutorialActive());
-        Assert.Equal(0, (int) InterfacePlay.Plugin(game).InterstitialsShown);
+        Assert.Equal(0, (int) game.Plugin().InterstitialsShown);
         game.Quit();
     }
 
@@ -22,11 +21,11 @@ public class InterfaceRuleTests
     public void InterstitialIsSkippedForNoAdsButItsCooldownStillRestarts()
     {
         var game = InterfacePlay.AfterTutorial();
-        var plugin = InterfacePlay.Plugin(game);
-        InterfacePlay.Resources(game).NoAds = true;
+        var plugin = game.Plugin();
+        game.Resources().NoAds = true;
         game.Run("wait 121;" + OpenShopAndClose + ";" + OpenShopAndClose);
         Assert.Equal(0, (int) plugin.InterstitialsShown);
-        InterfacePlay.Resources(game).NoAds = false;
+        game.Resources().NoAds = false;
         game.Run(OpenShopAndClose);
         Assert.Equal(0, (int) plugin.InterstitialsShown);
         game.Run("wait 121;" + OpenShopAndClose);
@@ -38,7 +37,7 @@ public class InterfaceRuleTests
     public void RegionChangeShowsAnInterstitialFromTheFourthChangeOn()
     {
         var game = InterfacePlay.AfterTutorial();
-        var plugin = InterfacePlay.Plugin(game);
+        var plugin = game.Plugin();
         game.Run("wait 121;press MainGameWindow.TryChangeRegion 1;wait 2;press MainGameWindow.TryChangeRegion 0;wait 2;"
             + "press MainGameWindow.TryChangeRegion 1;wait 2");
         Assert.Equal(0, (int) plugin.InterstitialsShown);
@@ -53,7 +52,7 @@ public class InterfaceRuleTests
         var save = GameRun.NewSave();
         var game = new IsolatedGame(save);
         game.Run(IsolatedGame.ReadComics + ";" + InterfacePlay.MergeTutorial);
-        var progress = InterfacePlay.Progress(game);
+        var progress = game.Progress();
         while (progress.GetCountOpenedCats() < 8)
         {
             progress.AddNewCatInRegion(0);
@@ -67,8 +66,7 @@ public class InterfaceRuleTests
         game = new IsolatedGame(save, 3600);
         var screen = game.Run("wait 3;show");
         Assert.Contains("popups: SimplePopup (RateUsPopup)", screen);
-        var objects = Regex.Matches(screen, @"kind \d+ x(\d+)").Sum(x => int.Parse(x.Groups[1].Value))
-            + int.Parse(Regex.Match(screen, @"capsules: (\d+)").Groups[1].Value);
+        var objects = Screen.Kinds(screen).Values.Sum() + Screen.Capsules(screen);
         Assert.InRange(objects, 1, 12);
         Assert.True(game.Static("TutorialController", "Instance").IsTutorialActive());
         game.Run("press SimplePopup.PressYes;wait 1");
@@ -82,7 +80,7 @@ public class InterfaceRuleTests
     {
         var game = new IsolatedGame(GameRun.NewSave());
         game.Run(IsolatedGame.ReadComics);
-        var plugin = InterfacePlay.Plugin(game);
+        var plugin = game.Plugin();
         var bannerShown = (bool) plugin.BannerShown;
         Assert.Contains("popups: \n", game.Run("back;wait 1;show").Replace("\r", ""));
         game.Run("pause");
@@ -95,9 +93,9 @@ public class InterfaceRuleTests
     public void ResumeLeavesTheBannerHiddenForNoAds()
     {
         var game = InterfacePlay.AfterTutorial();
-        InterfacePlay.Resources(game).NoAds = true;
+        game.Resources().NoAds = true;
         game.Run("pause;resume");
-        Assert.False((bool) InterfacePlay.Plugin(game).BannerShown);
+        Assert.False((bool) game.Plugin().BannerShown);
         Assert.Equal(0, (int) game.Static("LocalNotification", "Scheduled").Count);
         game.Quit();
     }
@@ -108,8 +106,8 @@ public class InterfaceRuleTests
         var game = InterfacePlay.AfterTutorial();
         InterfacePlay.MergeAPair(game);
         game.Run("press OfferPurchasePopup.Close;wait 2");
-        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(InterfacePlay.Enum(game, "TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
-        var canvasGroup = InterfacePlay.FindAll(game, "OfferPurchaseTab")[0].GetComponent(game.Type("UnityEngine.CanvasGroup"));
+        var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(game.Enum("TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
+        var canvasGroup = game.FindAll("OfferPurchaseTab")[0].GetComponent(game.Type("UnityEngine.CanvasGroup"));
         Assert.True(canvasGroup.blocksRaycasts);
         timer.TimeEnd = timer.TimeStart + 1;
         game.Run("wait 1");

@@ -1,12 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 
 // One launch of the game in the test process, in its own load context so the game's static state starts fresh.
 public class IsolatedGame
 {
-    public const string ReadComics = "wait 3;press ComicsController.OnNext;press ComicsController.OnNext;press ComicsController.OnNext;wait 2";
+    // The comics' three pages turned on to the game scene; ReadComics first waits for them to show.
+    public const string ToGame = "press ComicsController.OnNext;press ComicsController.OnNext;press ComicsController.OnNext;wait 2";
+    public const string ReadComics = "wait 3;" + ToGame;
 
     readonly AssemblyLoadContext context;
     readonly IDisposable timeServer;
@@ -16,12 +19,7 @@ public class IsolatedGame
     // timeOffset moves the time server's clock on, as coming back later does.
     public IsolatedGame(string save, double timeOffset = 0, Action<IsolatedGame> beforeLaunch = null)
     {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
-        listener.Stop();
-        timeServer = TimeServerStandIn.TimeServer.Start(port, timeOffset);
-        Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
+        timeServer = Serve(timeOffset);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", save);
         var folder = Path.GetDirectoryName(typeof(IsolatedGame).Assembly.Location);
         context = new GameContext(folder);
@@ -31,6 +29,17 @@ public class IsolatedGame
             Type("Scenes").GetMethod("Launch").Invoke(null, null);
             commands = Activator.CreateInstance(Type("Commands"), (TextWriter) output);
         }
+    }
+
+    // A time server of our own, its clock moved on; the game asks it from now on.
+    public static IDisposable Serve(double offset)
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
+        return TimeServerStandIn.TimeServer.Start(port, offset);
     }
 
     public Type Type(string name)
@@ -56,6 +65,71 @@ public class IsolatedGame
         var property = type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
         if (property != null) property.SetValue(null, value);
         else type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+    }
+
+    public dynamic Enum(string type, string value)
+    {
+        return System.Enum.Parse(Type(type), value);
+    }
+
+    public dynamic Resources()
+    {
+        return Static("PlayerData", "PlayerResourcesData");
+    }
+
+    public dynamic Progress()
+    {
+        return Static("PlayerData", "PlayerProgressData");
+    }
+
+    public dynamic Improvement(string type)
+    {
+        return Progress().GetImprovementData(Enum("TypeImprovement", type));
+    }
+
+    public dynamic Plugin()
+    {
+        return Static("Dordevel.DordevelLocator", "plugin");
+    }
+
+    public void Approve()
+    {
+        SetStatic("UnityEngine.Purchasing.StandInStore", "ApproveNextPurchase", true);
+    }
+
+    // Every tutorial scenario saved as passed.
+    public void PassTutorialScenarios()
+    {
+        foreach (var scenario in System.Enum.GetValues(Type("TypeTutorialScenario")).Cast<object>().Skip(1))
+        {
+            Progress().SetTypeTutorialScenarioAsPass((dynamic) scenario);
+        }
+    }
+
+    public void AddCat(int id, int region)
+    {
+        dynamic item = Activator.CreateInstance(Type("CatItem"));
+        item.Id = id;
+        item.IdRegion = region;
+        Resources().AddNewCat(item);
+    }
+
+    // Components of a type on live objects, active ones only unless hidden ones are asked for too.
+    public dynamic[] FindAll(string type, bool includeInactive = false)
+    {
+        var findAll = Type("UnityEngine.EngineLoop").GetMethod("FindAll").MakeGenericMethod(Type(type));
+        return ((System.Collections.IEnumerable) findAll.Invoke(null, new object[] { includeInactive })).Cast<dynamic>().ToArray();
+    }
+
+    // A field of any access, declared on the object's type or a base type.
+    public dynamic Field(object target, string name)
+    {
+        for (var type = target.GetType(); type != null; type = type.BaseType)
+        {
+            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field != null) return field.GetValue(target);
+        }
+        throw new ArgumentException(name);
     }
 
     public string Run(string lines)

@@ -11,11 +11,11 @@ public class ProgressRuleTests
         var first = Progress.Start(save, g =>
         {
             Progress.OpenKinds(g, 0, 4);
-            Progress.AddCat(g, 3, 0);
+            g.AddCat(3, 0);
             arrange?.Invoke(g);
         });
-        capsulesLeft = (int) first.Static("PlayerData", "PlayerResourcesData").GetCountCapsules;
-        coinsLeft = (double) first.Static("PlayerData", "PlayerResourcesData").Coins;
+        capsulesLeft = (int) first.Resources().GetCountCapsules;
+        coinsLeft = (double) first.Resources().Coins;
         first.Quit();
         return new IsolatedGame(save, offset);
     }
@@ -28,7 +28,7 @@ public class ProgressRuleTests
         var game = ComeBack(offset, null, out var capsulesLeft, out _);
         var screen = game.Run("wait 3;show");
         // One more capsule comes at the first tick, while there is room.
-        Assert.Equal(Math.Min(capsulesLeft + offline + 1, 15), (int) Progress.Number(screen, "capsules"));
+        Assert.Equal(Math.Min(capsulesLeft + offline + 1, 15), (int) Screen.Number(screen, "capsules"));
         game.Quit();
     }
 
@@ -39,10 +39,10 @@ public class ProgressRuleTests
     {
         var game = ComeBack(30000, g => Progress.BuyAutoCollect(g, 2), out _, out _);
         var screen = game.Run("wait 3;show");
-        Assert.Equal("194,400", Progress.Last(screen, "coinText"));
-        var before = Progress.Number(screen, "coins");
+        Assert.Equal("194,400", Screen.Last(screen, "coinText"));
+        var before = Screen.Number(screen, "coins");
         var taken = game.Run("press StartCollectPopup." + press + ";wait 1;show");
-        Assert.InRange(Progress.Number(taken, "coins") - before, 194400 * factor, 194400 * factor + 18 * 3);
+        Assert.InRange(Screen.Number(taken, "coins") - before, 194400 * factor, 194400 * factor + 18 * 3);
         game.Quit();
     }
 
@@ -54,9 +54,9 @@ public class ProgressRuleTests
         var game = ComeBack(offset, g =>
         {
             Progress.BuyAutoCollect(g, 1);
-            Progress.Timer(g, "CreateTimer", Progress.Value(g, "TypeTimer", "DoubleCoinsTimer"), 7200.0, new object[0]);
+            Progress.Timer(g, "CreateTimer", g.Enum("TypeTimer", "DoubleCoinsTimer"), 7200.0, new object[0]);
         }, out _, out _);
-        var offered = Progress.Number(game.Run("wait 3;show"), "coinText");
+        var offered = Screen.Number(game.Run("wait 3;show"), "coinText");
         Assert.InRange(offered, 18 * (2 * doubled + normal) - 18 * 10, 18 * (2 * doubled + normal) + 18 * 10);
         var after = game.Run("press StartCollectPopup.PressNo;wait 3;show");
         Assert.Equal(doubled < 7200, after.Contains("timeText"));
@@ -70,7 +70,7 @@ public class ProgressRuleTests
         var game = ComeBack(60, g => Progress.BuyAutoCollect(g, 1), out _, out var before);
         var screen = game.Run("wait 3;show");
         Assert.DoesNotContain("StartCollect", screen);
-        Assert.InRange(Progress.Number(screen, "coins") - before, 18 * 25, 18 * 40);
+        Assert.InRange(Screen.Number(screen, "coins") - before, 18 * 25, 18 * 40);
         game.Quit();
     }
 
@@ -81,7 +81,7 @@ public class ProgressRuleTests
     {
         var game = ComeBack(-600, g => { if (autoCollect) Progress.BuyAutoCollect(g, 1); }, out _, out _);
         var screen = game.Run("wait 3;show");
-        Assert.Equal(autoCollect, Progress.Last(screen, "popups").Contains("(StartCollectFailPopup)"));
+        Assert.Equal(autoCollect, Screen.Last(screen, "popups").Contains("(StartCollectFailPopup)"));
         Assert.DoesNotContain("StartCollectPopup", screen);
         game.Quit();
     }
@@ -97,7 +97,7 @@ public class ProgressRuleTests
             Progress.OpenKinds(g, 4, kinds);
         });
         var screen = game.Run("press MainGameWindow.TryChangeRegion 4;wait 2;press MainGameWindow.TryRestartGame;wait 1;show");
-        Assert.EndsWith(popup, Progress.Last(screen, "popups"));
+        Assert.EndsWith(popup, Screen.Last(screen, "popups"));
         game.Quit();
     }
 
@@ -108,8 +108,8 @@ public class ProgressRuleTests
     {
         var game = Progress.Start(GameRun.NewSave(), g => Progress.OpenKinds(g, 1, 1));
         var screen = game.Run("press MainGameWindow.TryChangeRegion " + region + ";wait 2;show");
-        Assert.Equal(popups, Progress.Last(screen, "popups"));
-        Assert.Equal("0", Progress.Last(screen, "region"));
+        Assert.Equal(popups, Screen.Last(screen, "popups"));
+        Assert.Equal("0", Screen.Last(screen, "region"));
         Assert.Equal(0, (int) game.Static("PlayerData", "PlayerStatisticData").CountChangeRegions);
         game.Quit();
     }
@@ -147,7 +147,7 @@ public class ProgressRuleTests
         var game = new IsolatedGame(GameRun.NewSave());
         game.Run("wait 1");
         dynamic timer = Activator.CreateInstance(game.Type("TimerObject"));
-        timer.Initialize((dynamic) Progress.Value(game, "TypeTimer", "DoubleCoinsTimer"), 1000.0, 1032.2, new object[0]);
+        timer.Initialize(game.Enum("TypeTimer", "DoubleCoinsTimer"), 1000.0, 1032.2, new object[0]);
         if (paused) timer.SetPause(true, 1012.5);
         var left = (TimeSpan) Progress.Timer(game, "GetTimeLeft", (object) timer, 1019.4);
         Assert.Equal(TimeSpan.FromSeconds(seconds), left);

@@ -16,15 +16,15 @@ public class ShopRuleTests
     {
         var game = Launch(ShopSaves.Five);
         game.Run("press GuiController.OpenCatsShopPopup;wait 1");
-        var otherKind = (long) ShopSaves.All(game, "CatShopElem")[1].GetCoinsPrice;
+        var otherKind = (long) game.FindAll("CatShopElem")[1].GetCoinsPrice;
         for (var bought = 0; bought < 4; bought++)
         {
             // 560 × 1.15^n, truncated (the factors are floats: a coin lower at most).
-            Assert.InRange((long) ShopSaves.All(game, "CatShopElem")[0].GetCoinsPrice, (long) (560 * Math.Pow(1.15, bought)) - 1, (long) (560 * Math.Pow(1.15, bought)));
+            Assert.InRange((long) game.FindAll("CatShopElem")[0].GetCoinsPrice, (long) (560 * Math.Pow(1.15, bought)) - 1, (long) (560 * Math.Pow(1.15, bought)));
             game.Run("press CatShopElem.BuyForCoins");
         }
-        Assert.Equal(4, (int) game.Static("PlayerData", "PlayerProgressData").GetCountOfBoughtCat(0, (dynamic) Enum.Parse(game.Type("TypeMoney"), "Coin")));
-        Assert.Equal(otherKind, (long) ShopSaves.All(game, "CatShopElem")[1].GetCoinsPrice);
+        Assert.Equal(4, (int) game.Progress().GetCountOfBoughtCat(0, game.Enum("TypeMoney", "Coin")));
+        Assert.Equal(otherKind, (long) game.FindAll("CatShopElem")[1].GetCoinsPrice);
         game.Quit();
     }
 
@@ -32,12 +32,12 @@ public class ShopRuleTests
     public void DiamondPurchaseChargesTheDiamondPriceAndLeavesTheCoinPrice()
     {
         var game = Launch(ShopSaves.Five);
-        ShopSaves.Approve(game);
+        game.Approve();
         var screen = game.Run("press GuiController.OpenStoreDiamond;press StoreElem[3].TryBuy;press BasePopup.PressYes;press BasePopup.PressYes;press GuiController.OpenCatsShopPopup;wait 1;show");
         var after = game.Run("press CatShopElem.BuyForDiamonds;show");
-        Assert.Equal(10.0 - 3, ShopSaves.Count(after, "diamonds"));
-        Assert.Equal(ShopSaves.Kind(screen, 0) + 1, ShopSaves.Kind(after, 0));
-        Assert.Equal(new[] { "560", "3" }, new[] { ShopSaves.Texts(after, "coinPriceText")[0], ShopSaves.Texts(after, "diamondPriceText")[0] });
+        Assert.Equal(10.0 - 3, Screen.Number(after, "diamonds"));
+        Assert.Equal(Screen.Kind(screen, 0) + 1, Screen.Kind(after, 0));
+        Assert.Equal(new[] { "560", "3" }, new[] { Screen.Texts(after, "coinPriceText")[0], Screen.Texts(after, "diamondPriceText")[0] });
         game.Quit();
     }
 
@@ -50,10 +50,10 @@ public class ShopRuleTests
         var game = Launch(ShopSaves.Five);
         var screen = game.Run("show");
         var after = game.Run(commands + ";wait 1;show");
-        Assert.Equal(new[] { "SimplePopup (" + popup + ")" }, ShopSaves.Popups(after));
-        Assert.Equal(ShopSaves.Cats(screen).Count, ShopSaves.Cats(after).Count);
-        Assert.Equal(0.0, ShopSaves.Count(after, "diamonds"));
-        Assert.InRange((int) ShopSaves.Improvement(game, "CreatingCapsuleTime").Level, 0, 1);
+        Assert.Equal(new[] { "SimplePopup (" + popup + ")" }, Screen.Popups(after));
+        Assert.Equal(Screen.Cats(screen).Count, Screen.Cats(after).Count);
+        Assert.Equal(0.0, Screen.Number(after, "diamonds"));
+        Assert.InRange((int) game.Improvement("CreatingCapsuleTime").Level, 0, 1);
         game.Quit();
     }
 
@@ -62,11 +62,11 @@ public class ShopRuleTests
     {
         var game = Launch(ShopSaves.Five);
         var screen = game.Run("wait 200;show");
-        Assert.Equal(16.0, ShopSaves.Count(screen, "capsules") + ShopSaves.Cats(screen).Count);
+        Assert.Equal(16.0, Screen.Number(screen, "capsules") + Screen.Cats(screen).Count);
         var after = game.Run("press GuiController.OpenCatsShopPopup;wait 1;press CatShopElem.BuyForCoins;wait 1;show");
-        Assert.Equal(new[] { "NoRoomPopup (NoRoomPopup)" }, ShopSaves.Popups(after));
-        Assert.Equal(ShopSaves.Cats(screen).Count, ShopSaves.Cats(after).Count);
-        Assert.True(ShopSaves.Count(after, "coins") > ShopSaves.Count(screen, "coins"));
+        Assert.Equal(new[] { "NoRoomPopup (NoRoomPopup)" }, Screen.Popups(after));
+        Assert.Equal(Screen.Cats(screen).Count, Screen.Cats(after).Count);
+        Assert.True(Screen.Number(after, "coins") > Screen.Number(screen, "coins"));
         game.Quit();
     }
 
@@ -77,7 +77,7 @@ public class ShopRuleTests
     {
         var game = Launch(secondSession ? ShopSaves.Five : null);
         game.Run("press GuiController.OpenCatsShopPopup;wait 1");
-        var offers = ShopSaves.All(game, "CatShopElem").Select(x => (bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf).ToArray();
+        var offers = game.FindAll("CatShopElem").Select(x => (bool) ((dynamic) game.Field(x, "adsButton")).activeSelf).ToArray();
         Assert.Equal(secondSession ? 5 : 2, offers.Length);
         Assert.All(offers, x => Assert.Equal(secondSession, x));
         game.Quit();
@@ -90,12 +90,12 @@ public class ShopRuleTests
         var game = Launch(save);
         var screen = game.Run("press GuiController.OpenCatsShopPopup;wait 1;show");
         var after = game.Run("press CatShopElem.BuyForAds;press CatShopElem.BuyForAds;show");
-        Assert.Equal(ShopSaves.Kind(screen, 0) + 2, ShopSaves.Kind(after, 0));
-        Assert.All(ShopSaves.All(game, "CatShopElem"), x => Assert.False((bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf));
+        Assert.Equal(Screen.Kind(screen, 0) + 2, Screen.Kind(after, 0));
+        Assert.All(game.FindAll("CatShopElem"), x => Assert.False((bool) ((dynamic) game.Field(x, "adsButton")).activeSelf));
         game.Quit();
         game = Launch(save);
         game.Run("press GuiController.OpenCatsShopPopup;wait 1");
-        Assert.All(ShopSaves.All(game, "CatShopElem"), x => Assert.True((bool) ((dynamic) ShopSaves.Field(x, "adsButton")).activeSelf));
+        Assert.All(game.FindAll("CatShopElem"), x => Assert.True((bool) ((dynamic) game.Field(x, "adsButton")).activeSelf));
         game.Quit();
     }
 
@@ -110,13 +110,13 @@ public class ShopRuleTests
     public void ImprovementsBecomeAccessibleAtFiveToNineOpenedKinds(int kinds, string[] rows)
     {
         var game = Launch(kinds < 5 ? null : kinds < 7 ? ShopSaves.Five : ShopSaves.Seven);
-        var progress = game.Static("PlayerData", "PlayerProgressData");
+        var progress = game.Progress();
         for (int opened = progress.GetCountOpenedCats(); opened < kinds; opened++)
         {
             progress.AddNewCatInRegion(opened / 6);
         }
         game.Run("press GuiController.OpenUpgradePopup;wait 1");
-        Assert.Equal(rows, ShopSaves.All(game, "UpgradeShopElement").Select(x => (string) x.gameObject.name));
+        Assert.Equal(rows, game.FindAll("UpgradeShopElement").Select(x => (string) x.gameObject.name));
         game.Quit();
     }
 
@@ -128,12 +128,12 @@ public class ShopRuleTests
     {
         var game = Launch(ShopSaves.Seven);
         var screen = game.Run("press GuiController.OpenUpgradePopup;wait 1;show");
-        Assert.Equal(price.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), ShopSaves.Texts(screen, "priceText")[row - 1]);
+        Assert.Equal(price.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Screen.Texts(screen, "priceText")[row - 1]);
         var after = game.Run("press UpgradeShopElement[" + row + "].TryBuy;show");
-        Assert.InRange(ShopSaves.Count(screen, "coins") - ShopSaves.Count(after, "coins"), price - 1000, price);
-        Assert.Equal(1, (int) ShopSaves.Improvement(game, type).Level);
-        Assert.Equal("1", ShopSaves.Texts(after, "levelText")[row - 1]);
-        Assert.Equal(nextPrice, ShopSaves.Texts(after, "priceText")[row - 1]);
+        Assert.InRange(Screen.Number(screen, "coins") - Screen.Number(after, "coins"), price - 1000, price);
+        Assert.Equal(1, (int) game.Improvement(type).Level);
+        Assert.Equal("1", Screen.Texts(after, "levelText")[row - 1]);
+        Assert.Equal(nextPrice, Screen.Texts(after, "priceText")[row - 1]);
         game.Quit();
     }
 
@@ -145,9 +145,9 @@ public class ShopRuleTests
     {
         var game = Launch(ShopSaves.Five);
         var after = game.Run("press GuiController.OpenStoreDiamond;wait 1;press StoreElem[" + row + "].TryBuy;wait 1;show");
-        Assert.Equal(0.0, ShopSaves.Count(after, "diamonds"));
-        Assert.False((bool) game.Static("PlayerData", "PlayerResourcesData").NoAds);
-        Assert.Equal(new[] { "StoreDiamondPopup (StoreDiamondsPopup)" }, ShopSaves.Popups(after));
+        Assert.Equal(0.0, Screen.Number(after, "diamonds"));
+        Assert.False((bool) game.Resources().NoAds);
+        Assert.Equal(new[] { "StoreDiamondPopup (StoreDiamondsPopup)" }, Screen.Popups(after));
         Assert.False((bool) game.Static("StoreElem", "IsPurchaseProcess"));
         game.Quit();
     }
@@ -156,7 +156,7 @@ public class ShopRuleTests
     public void ANewInstallGetsTheOwnedNoAdsBackAsARestore()
     {
         var game = new IsolatedGame(GameRun.NewSave(), 0, g => g.Static("UnityEngine.Purchasing.StandInStore", "ApprovedPurchases").Add("com.selrarel.spacecats.noads"));
-        Assert.True((bool) game.Static("PlayerData", "PlayerResourcesData").NoAds);
+        Assert.True((bool) game.Resources().NoAds);
         Assert.Contains(((System.Collections.IEnumerable) game.Static("Amplitude", "Instance").LoggedEvents).Cast<object>(), e => e.ToString().Contains("restore"));
         game.Quit();
     }
