@@ -20,17 +20,7 @@ namespace UnityEngine
     {
         public static Logger logger { get; } = new Logger();
 
-        public static Logger unityLogger
-        {
-            get { return logger; }
-        }
-
         public static void Log(object message)
-        {
-            logger.Write("Log", message);
-        }
-
-        public static void Log(object message, Object context)
         {
             logger.Write("Log", message);
         }
@@ -45,34 +35,9 @@ namespace UnityEngine
             logger.Write("Warning", message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            logger.Write("Warning", message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            logger.Write("Warning", string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             logger.Write("Error", message);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            logger.Write("Error", message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            logger.Write("Error", string.Format(format, args));
-        }
-
-        public static void LogException(Exception exception)
-        {
-            logger.Write("Exception", exception);
         }
     }
 }
