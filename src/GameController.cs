@@ -165,6 +165,8 @@ public class GameController : MonoBehaviour
             }
             return;
         }
+        // The absence is measured from here on, so each one is paid once.
+        PlayerData.GetSyncTimeOfLastSave = nowSyncTime;
         // The absence is halved before any reward is computed, so 600 seconds away counts as 300
         // seconds for capsules and coins.
         timeOfAbsence /= 2;

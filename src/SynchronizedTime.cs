@@ -63,6 +63,9 @@ public class SynchronizedTime : MonoBehaviour
             {
                 SetSynchTime(serverTime);
                 IsTimeSynced = true;
+                // A first session counts from its first synced time on.
+                if (PlayerData.GetSyncTimeOfLastSave <= 0)
+                    PlayerData.GetSyncTimeOfLastSave = serverTime;
             }
             else
             {

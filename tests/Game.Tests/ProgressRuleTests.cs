@@ -74,6 +74,30 @@ public class ProgressRuleTests
         game.Quit();
     }
 
+    // The second comeback, 40 s after the first launch back, pays only for those 40 s.
+    [Fact]
+    public void TwoComebacksInARowPayEachAbsenceOnce()
+    {
+        var save = GameRun.NewSave();
+        Progress.Start(save, g =>
+        {
+            Progress.OpenKinds(g, 0, 4);
+            g.AddCat(3, 0);
+            Progress.BuyAutoCollect(g, 2);
+        }).Quit();
+        var game = new IsolatedGame(save, 30000);
+        Assert.Equal("194,400", Screen.Last(game.Run("wait 3;show"), "coinText"));
+        game.Run("press StartCollectPopup.PressNo;wait 1");
+        var before = (double) game.Resources().Coins;
+        var offset = 30000 + (double) game.Static("UnityEngine.Time", "time") + 40;
+        game.Quit();
+        game = new IsolatedGame(save, offset);
+        var screen = game.Run("wait 3;show");
+        Assert.DoesNotContain("StartCollect", screen);
+        Assert.InRange(Screen.Number(screen, "coins") - before, 18 * 15, 18 * 30);
+        game.Quit();
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
