@@ -45,7 +45,7 @@ public class Commands
                     Drag(words[1], int.Parse(words[2]), words[3], int.Parse(words[4]));
                     break;
                 case "press":
-                    Press(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null);
+                    Press(words[1], words.Skip(2).ToArray());
                     break;
                 case "pause":
                     EngineLoop.Broadcast("OnApplicationPause", true);
@@ -75,7 +75,8 @@ public class Commands
             output.WriteLine("error: " + e.InnerException);
         }
         catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException
-                                  || e is InvalidOperationException || e is MissingMethodException)
+                                  || e is InvalidOperationException || e is MissingMethodException
+                                  || e is InvalidCastException || e is OverflowException)
         {
             output.WriteLine("error: " + e.Message);
             return !Finished;
@@ -214,12 +215,13 @@ public class Commands
         }
     }
 
-    public void Press(string target, string argument)
+    // One word a parameter; a last string parameter takes the rest of the line.
+    public void Press(string target, string[] words)
     {
         var dot = target.LastIndexOf('.');
         if (dot < 0)
         {
-            throw new ArgumentException("press TYPE.METHOD [ARG]");
+            throw new ArgumentException("press TYPE.METHOD [ARG...]");
         }
         var typeName = target.Substring(0, dot);
         var methodName = target.Substring(dot + 1);
@@ -234,8 +236,8 @@ public class Commands
         var go = FindObject(typeName, number);
         var component = go.GetComponents(type).First();
         var methods = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .Where(x => x.Name == methodName && x.GetParameters().Length <= 1)
-            .OrderBy(x => argument == null ? x.GetParameters().Length : 1 - x.GetParameters().Length).ToArray();
+            .Where(x => x.Name == methodName && Fits(x.GetParameters(), words.Length))
+            .OrderBy(x => Math.Abs(x.GetParameters().Length - words.Length)).ToArray();
         if (methods.Length == 0)
         {
             throw new MissingMethodException(type.Name + "." + methodName);
@@ -243,15 +245,24 @@ public class Commands
         var method = methods[0];
         var parameters = method.GetParameters();
         var args = new object[parameters.Length];
-        if (parameters.Length == 1)
+        for (var i = 0; i < parameters.Length; i++)
         {
-            args[0] = argument == null ? parameters[0].DefaultValue : ParseArgument(argument, parameters[0].ParameterType);
+            var rest = i == parameters.Length - 1 && words.Length > parameters.Length;
+            args[i] = i >= words.Length ? parameters[i].DefaultValue
+                : ParseArgument(rest ? string.Join(" ", words.Skip(i)) : words[i], parameters[i].ParameterType);
         }
         var result = method.Invoke(component, args);
         if (method.ReturnType != typeof(void))
         {
             output.WriteLine(methodName + " = " + result);
         }
+    }
+
+    static bool Fits(ParameterInfo[] parameters, int count)
+    {
+        return count == parameters.Length
+            || count > parameters.Length && parameters.Length > 0 && parameters[parameters.Length - 1].ParameterType == typeof(string)
+            || count < parameters.Length && parameters.Skip(count).All(x => x.IsOptional);
     }
 
     static object ParseArgument(string text, Type type)
@@ -292,7 +303,8 @@ public class Commands
         lines.Add("popups: " + string.Join(", ", popups));
         foreach (var text in EngineLoop.FindAll<Text>())
         {
-            if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
+            if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text)
+                && text.transform.lossyScale.x != 0 && text.transform.lossyScale.y != 0)
             {
                 lines.Add("text " + text.gameObject.name + ": " + text.text.Replace("\n", " | "));
             }

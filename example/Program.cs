@@ -14,7 +14,10 @@ public static class Program
         using (var timeServer = TimeServerStandIn.TimeServer.Start(port, offset))
         {
             var started = DateTime.UtcNow;
-            Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TIME_SERVER_URL")))
+            {
+                Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
+            }
             Scenes.Launch();
             var commands = new Commands(Console.Out);
             string line;

@@ -1,5 +1,7 @@
-// Stand-in for the Amplitude analytics SDK (Amplitude, AmplitudeLoader): logged events are recorded in a list.
+// Stand-in for the Amplitude analytics SDK (Amplitude, AmplitudeLoader): logged events are recorded in a list and printed.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class Amplitude
@@ -19,6 +21,8 @@ public class Amplitude
     public void logEvent(string eventName, IDictionary<string, object> eventProperties)
     {
         LoggedEvents.Add(new KeyValuePair<string, IDictionary<string, object>>(eventName, eventProperties));
+        Console.WriteLine("Amplitude: " + eventName
+            + (eventProperties == null ? "" : " " + string.Join(", ", eventProperties.Select(x => x.Key + "=" + x.Value))));
     }
 }
 

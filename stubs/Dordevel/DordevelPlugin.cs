@@ -1,5 +1,5 @@
 // Stand-in for the Dordevel ad/analytics plugin (namespace Dordevel): ads are always loaded, and every event,
-// banner, interstitial and rewarded video is recorded here instead of reaching a network.
+// banner, interstitial and rewarded video is recorded and printed here instead of reaching a network.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,12 +48,14 @@ namespace Dordevel
         public void SendEvent(string name, string data)
         {
             SentEvents.Add(new KeyValuePair<string, string>(name, data));
+            Console.WriteLine("Event: " + name + " " + data);
         }
 
         // The video counts as watched to the end: the reward first, then the close.
         public void ShowRewardedVideoAd(Action onRewarded, Action onFinished = null)
         {
             RewardedVideosShown++;
+            Console.WriteLine("Rewarded video shown");
             if (onRewarded != null)
             {
                 onRewarded();
@@ -67,16 +69,19 @@ namespace Dordevel
         public void ShowInterstitial()
         {
             InterstitialsShown++;
+            Console.WriteLine("Interstitial shown");
         }
 
         public void ShowBanner()
         {
             BannerShown = true;
+            Console.WriteLine("Banner shown");
         }
 
         public void HideBanner()
         {
             BannerShown = false;
+            Console.WriteLine("Banner hidden");
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the local notification plugin (LocalNotification): notifications are kept in lists, not posted.
+// Stand-in for the local notification plugin (LocalNotification): notifications are kept in lists and printed, not posted.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,11 +25,13 @@ public static class LocalNotification
         Texture2D bigIcon, bool sound, bool vibrate)
     {
         Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds, Title = title, Message = message });
+        Console.WriteLine("Notification " + id + " scheduled in " + delaySeconds + " s");
     }
 
     public static void CancelNotification(int id)
     {
         Cancelled.Add(id);
+        Console.WriteLine("Notification " + id + " cancelled");
         Scheduled.RemoveAll(notification => notification.Id == id);
     }
 

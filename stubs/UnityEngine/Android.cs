@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AndroidJavaClass/AndroidJavaObject: a device stand-in that records every
-// constructor and call made through the Java bridge (AndroidJavaObject.Calls) for the host and tests.
+// constructor and call made through the Java bridge (AndroidJavaObject.Calls) for the host and tests, and prints
+// those on an intent and startActivity.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +39,12 @@ namespace UnityEngine
 
         protected void Record(string method, object[] args)
         {
-            Calls.Add(new AndroidJavaCall { ClassName = className, Method = method, Args = args ?? new object[0] });
+            var call = new AndroidJavaCall { ClassName = className, Method = method, Args = args ?? new object[0] };
+            Calls.Add(call);
+            if (className == "android.content.Intent" || method == "startActivity")
+            {
+                Console.WriteLine("Android: " + call);
+            }
         }
 
         // Java builders (Intent.setAction, putExtra...) hand back the object itself; others give a new handle.

@@ -24,6 +24,7 @@ public static class GameRun
         };
         info.Environment["GAME_DATA_PATH"] = save;
         info.Environment["TIME_OFFSET"] = timeOffset.ToString(CultureInfo.InvariantCulture);
+        info.Environment.Remove("TIME_SERVER_URL");
         using (var process = Process.Start(info))
         {
             var error = process.StandardError.ReadToEndAsync();

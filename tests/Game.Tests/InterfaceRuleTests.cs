@@ -113,6 +113,8 @@ public class InterfaceRuleTests
         game.Run("wait 1");
         Assert.True(timer.IsDone);
         Assert.False(canvasGroup.blocksRaycasts);
+        // Its countdown sits in the timer scaled back to 0, out of sight.
+        Assert.DoesNotContain("text timerText: 00:", game.Run("wait 1;show"));
         game.Quit();
     }
 
