@@ -1,6 +1,3 @@
-using UnityEngine;
-
 public interface IScrollItem
 {
-    void SetNewItem(Sprite sprite, bool isOpened, bool isSelected);
 }

@@ -2,7 +2,6 @@ using System;
 
 public interface ITimeController
 {
-    event Action<TimerObject> TimerStatusChangedEvent;
     event Action OnUpdateEvent;
 
     T CreateTimer<T>(TypeTimer typeTimer, double duration, params object[] args) where T : TimerObject, new();

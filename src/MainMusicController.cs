@@ -25,7 +25,6 @@ public static class MainMusicController
 
     public static float Volume
     {
-        get { return volume; }
         set
         {
             volume = value;

@@ -20,7 +20,6 @@ public static class SoundController
 
     public static float Volume
     {
-        get { return volume; }
         set
         {
             volume = value;

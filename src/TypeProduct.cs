@@ -5,6 +5,5 @@ public enum TypeProduct
 {
     Free,
     Consumable,
-    NonConsumable,
-    Subscription
+    NonConsumable
 }

@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public enum PathType { Linear, CatmullRom }
+    public enum PathType { CatmullRom }
 
     public enum PathMode { Ignore }
 
@@ -60,9 +60,9 @@ namespace DG.Tweening
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            // FastBeyond360 turns the whole way written; Fast takes the short way on each axis.
+            // Turns the whole way written, as FastBeyond360 (the only mode the game passes) does.
             return new ValueTweener<Vector3>(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration,
-                (a, b, f) => mode == RotateMode.Fast ? a + (ShortWay(a, b) - a) * f : a + (b - a) * f);
+                (a, b, f) => a + (b - a) * f);
         }
 
         public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
@@ -75,7 +75,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Ignore, int resolution = 10)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.CatmullRom, PathMode pathMode = PathMode.Ignore, int resolution = 10)
         {
             var end = path.Length > 0 ? path[path.Length - 1] : Vector3.zero;
             return new ValueTweener<Vector3>(target, () => target.position, v => target.position = v, end, duration,
@@ -138,18 +138,7 @@ namespace DG.Tweening
                 (a, b, f) => new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f));
         }
 
-        private static Vector3 ShortWay(Vector3 from, Vector3 to)
-        {
-            return new Vector3(from.x + Wrap(to.x - from.x), from.y + Wrap(to.y - from.y), from.z + Wrap(to.z - from.z));
-        }
-
-        private static float Wrap(float angle)
-        {
-            angle %= 360f;
-            return angle > 180f ? angle - 360f : angle < -180f ? angle + 360f : angle;
-        }
-
-        // A walk from the start through the waypoints, straight or along a Catmull-Rom curve.
+        // A walk from the start through the waypoints along a Catmull-Rom curve.
         private static Vector3 PathPoint(Vector3 start, Vector3[] path, PathType pathType, float f)
         {
             var points = new Vector3[path.Length + 1];
@@ -164,10 +153,6 @@ namespace DG.Tweening
             int i = Math.Min((int)s, segments - 1);
             float u = s - i;
             Vector3 p1 = points[i], p2 = points[i + 1];
-            if (pathType == PathType.Linear)
-            {
-                return p1 + (p2 - p1) * u;
-            }
             Vector3 p0 = points[Math.Max(i - 1, 0)], p3 = points[Math.Min(i + 2, segments)];
             return 0.5f * (2f * p1 + (p2 - p0) * u + (2f * p0 - 5f * p1 + 4f * p2 - p3) * (u * u) + (3f * p1 - p0 - 3f * p2 + p3) * (u * u * u));
         }

@@ -7,7 +7,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Restart }
 
     public abstract class Tween
     {
@@ -16,7 +16,6 @@ namespace DG.Tweening
         internal float Duration;
         internal float Delay;
         internal int Loops = 1;
-        internal LoopType LoopType;
         internal Ease Ease = Ease.OutQuad;
         internal bool AutoKill = true;
         internal object Target;
@@ -87,11 +86,6 @@ namespace DG.Tweening
         public bool IsPlaying()
         {
             return Active && Playing;
-        }
-
-        public bool IsActive()
-        {
-            return Active;
         }
 
         internal void MarkKilled()
@@ -223,10 +217,6 @@ namespace DG.Tweening
         private void Render(int loop, float local, bool fireCallbacks)
         {
             local = Math.Max(0f, Math.Min(local, Duration));
-            if (LoopType == LoopType.Yoyo && loop % 2 == 1)
-            {
-                local = Duration - local;
-            }
             Apply(loop, local, fireCallbacks);
         }
 
@@ -355,15 +345,6 @@ namespace DG.Tweening
             }
             tweens.RemoveAll(tween => !tween.Active || tween.SequenceParent != null);
         }
-
-        public static void Clear()
-        {
-            foreach (var tween in tweens.ToArray())
-            {
-                tween.MarkKilled();
-            }
-            tweens.Clear();
-        }
     }
 
     public static class DOTween
@@ -414,7 +395,6 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T tween, int loops, LoopType loopType) where T : Tween
         {
-            tween.LoopType = loopType;
             return tween.SetLoops(loops);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Dordevel plugin's ad-network layer (namespaces Dordevel.Common and Networks): each network's
-// interstitial loads at once when asked and records how often it was shown.
+// interstitial loads at once when asked and is spent when shown.
 using System.Collections.Generic;
 using Dordevel.Common;
 
@@ -14,7 +14,6 @@ namespace Networks
     {
         public bool Initialized;
         public bool Loaded;
-        public int ShownCount;
 
         public void OnInitInterstitial()
         {
@@ -37,7 +36,6 @@ namespace Networks
             {
                 return;
             }
-            ShownCount++;
             Loaded = false;
         }
     }
@@ -45,13 +43,6 @@ namespace Networks
     public class NetworkSingleton
     {
         private readonly Interstitial interstitial = new Interstitial();
-
-        public NetworkSingleton(AdNetwork network)
-        {
-            Network = network;
-        }
-
-        public AdNetwork Network { get; private set; }
 
         public Interstitial GetInterstitial()
         {
@@ -68,7 +59,7 @@ namespace Networks
             NetworkSingleton wrapper;
             if (!wrappers.TryGetValue(network, out wrapper))
             {
-                wrapper = new NetworkSingleton(network);
+                wrapper = new NetworkSingleton();
                 wrappers.Add(network, wrapper);
             }
             return wrapper;

@@ -1,7 +1,6 @@
 // Stand-in for the Dordevel ad/analytics plugin (namespace Dordevel): ads are always loaded, and every event,
-// banner, interstitial and rewarded video is recorded and printed here instead of reaching a network.
+// banner, interstitial and rewarded video is printed here, and the ads recorded, instead of reaching a network.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Dordevel
@@ -18,8 +17,6 @@ namespace Dordevel
 
     public class DordevelPlugin
     {
-        public readonly List<KeyValuePair<string, string>> SentEvents = new List<KeyValuePair<string, string>>();
-        public bool Initialized;
         public bool BannerShown;
         public int InterstitialsShown;
         public int RewardedVideosShown;
@@ -31,7 +28,6 @@ namespace Dordevel
 
         public void Init()
         {
-            Initialized = true;
             GetGameObject();
         }
 
@@ -47,7 +43,6 @@ namespace Dordevel
 
         public void SendEvent(string name, string data)
         {
-            SentEvents.Add(new KeyValuePair<string, string>(name, data));
             Console.WriteLine("Event: " + name + " " + data);
         }
 

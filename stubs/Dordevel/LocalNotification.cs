@@ -1,4 +1,4 @@
-// Stand-in for the local notification plugin (LocalNotification): notifications are kept in lists and printed, not posted.
+// Stand-in for the local notification plugin (LocalNotification): notifications are kept in a list and printed, not posted.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,33 +11,27 @@ public static class LocalNotification
     {
         public int Id;
         public long DelaySeconds;
-        public string Title;
-        public string Message;
     }
 
     // Notifications sent and not cancelled since.
     public static readonly List<Notification> Scheduled = new List<Notification>();
-    // Ids passed to CancelNotification, in order.
-    public static readonly List<int> Cancelled = new List<int>();
-    public static int CancelAllCount;
 
     public static void SendNotification(int id, long delaySeconds, string title, string message, AndroidSmallIcon smallIcon,
         Texture2D bigIcon, bool sound, bool vibrate)
     {
-        Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds, Title = title, Message = message });
+        Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds });
         Console.WriteLine("Notification " + id + " scheduled in " + delaySeconds + " s");
     }
 
     public static void CancelNotification(int id)
     {
-        Cancelled.Add(id);
         Console.WriteLine("Notification " + id + " cancelled");
         Scheduled.RemoveAll(notification => notification.Id == id);
     }
 
     public static void CancelAllNotifications()
     {
-        CancelAllCount++;
         Scheduled.Clear();
+        Console.WriteLine("Notifications cancelled");
     }
 }

@@ -2,22 +2,17 @@
 // purchase unpaid unless a test itself approves the next one (StandInStore.ApproveNextPurchase).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
     public enum PurchaseProcessingResult { Complete, Pending }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
-        PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public interface IStoreListener
     {
@@ -79,7 +74,6 @@ namespace UnityEngine.Purchasing
         public string localizedTitle { get; internal set; }
         public string localizedDescription { get; internal set; }
         public string isoCurrencyCode { get; internal set; }
-        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
@@ -94,7 +88,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get { return true; } }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -160,9 +153,7 @@ namespace UnityEngine.Purchasing
     {
         // Set only by a test's own call: the next InitiatePurchase is paid, then this goes back to false.
         public static bool ApproveNextPurchase;
-        // Prices by product id; a product not listed costs 0.99.
-        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
-        // Ids of the non-consumable and subscription products paid through this stand-in (re-delivered on restore).
+        // Ids of the non-consumable products paid through this stand-in (re-delivered on restore).
         public static readonly List<string> ApprovedPurchases = new List<string>();
 
         private readonly IStoreListener listener;
@@ -224,15 +215,9 @@ namespace UnityEngine.Purchasing
 
         private static Product MakeProduct(ProductDefinition definition)
         {
-            decimal price;
-            if (!Prices.TryGetValue(definition.id, out price))
-            {
-                price = 0.99m;
-            }
             var metadata = new ProductMetadata
             {
-                localizedPrice = price,
-                localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture),
+                localizedPriceString = "$0.99",
                 isoCurrencyCode = "USD",
                 localizedTitle = definition.id,
                 localizedDescription = definition.id

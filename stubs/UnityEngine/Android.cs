@@ -18,7 +18,7 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly List<AndroidJavaCall> Calls = new List<AndroidJavaCall>();
 
@@ -87,11 +87,6 @@ namespace UnityEngine
             return (ReturnType)Result<ReturnType>(className + "." + methodName + "()");
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Record(methodName, args);
-        }
-
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             if (typeof(FieldType) == typeof(string) && className == "android.content.Intent")
@@ -106,10 +101,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return className;
-        }
-
-        public void Dispose()
-        {
         }
     }
 

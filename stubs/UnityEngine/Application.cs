@@ -6,29 +6,13 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public enum SystemLanguage
     {
-        Chinese = 6,
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Japanese = 22,
-        Korean = 23,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Ukrainian = 38,
         Unknown = 42
     }
 
@@ -36,8 +20,6 @@ namespace UnityEngine
     {
         // The device the stand-in plays (an Android phone); tests may set another.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static string identifier
         {

@@ -1,6 +1,4 @@
-// Stand-in for Unity's audio: AudioClip and AudioSource keep what is set and record what is played.
-using System.Collections.Generic;
-
+// Stand-in for Unity's audio: AudioClip and AudioSource keep what is set; nothing is heard.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -12,19 +10,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public List<AudioClip> PlayedClips = new List<AudioClip>();
-
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = clip != null;
-            PlayedClips.Add(clip);
         }
 
         public void PlayOneShot(AudioClip oneShotClip)
         {
-            PlayedClips.Add(oneShotClip);
         }
     }
 }

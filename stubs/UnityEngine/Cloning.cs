@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         private static readonly object Skip = new object();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (!Object.IsAlive(original))
             {
@@ -47,12 +47,7 @@ namespace UnityEngine
                 {
                     clone.transform.Attach(parent);
                 }
-                if (position.HasValue)
-                {
-                    clone.transform.position = position.Value;
-                    clone.transform.rotation = rotation.Value;
-                }
-                else if (parent == null || worldSpace)
+                if (parent == null)
                 {
                     clone.transform.position = worldPosition;
                 }
@@ -73,7 +68,6 @@ namespace UnityEngine
             ((RectTransform)copy.transform).CopyRectFrom((RectTransform)source.transform);
             copy.SetActive(source.activeSelf);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             foreach (Component component in source.components)
             {
                 if (component is Transform)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutines and yield instructions (WaitForSeconds, WaitForFixedUpdate,
-// WaitForEndOfFrame, CustomYieldInstruction, WaitUntil/WaitWhile), run by EngineLoop's frame.
+// WaitForEndOfFrame, CustomYieldInstruction), run by EngineLoop's frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,16 +17,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
         }
     }
 
@@ -57,40 +47,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal int stepFrame;
@@ -120,7 +79,7 @@ namespace UnityEngine
                 Debug.LogError(string.Format("Coroutine couldn't be started because the game object '{0}' is inactive!", owner.name));
                 return null;
             }
-            var coroutine = new Coroutine { owner = owner, routine = routine };
+            var coroutine = new Coroutine { owner = owner };
             coroutine.stack.Push(routine);
             running.Add(coroutine);
             Step(coroutine);
@@ -170,10 +129,6 @@ namespace UnityEngine
                 {
                     coroutine.resumeTime = Time.timeExact + ((WaitForSeconds)current).seconds;
                 }
-                else if (current is WaitForSecondsRealtime)
-                {
-                    coroutine.resumeTime = Time.unscaledTimeExact + ((WaitForSecondsRealtime)current).seconds;
-                }
                 return;
             }
         }
@@ -209,10 +164,6 @@ namespace UnityEngine
             if (wait is WaitForSeconds)
             {
                 return Time.timeExact >= coroutine.resumeTime - 1e-6;
-            }
-            if (wait is WaitForSecondsRealtime)
-            {
-                return Time.unscaledTimeExact >= coroutine.resumeTime - 1e-6;
             }
             if (wait is Coroutine)
             {
@@ -252,25 +203,6 @@ namespace UnityEngine
             running.Remove(coroutine);
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine coroutine)
-        {
-            if (coroutine != null && ReferenceEquals(coroutine.owner, owner))
-            {
-                Finish(coroutine);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine coroutine in running.ToArray())
-            {
-                if (ReferenceEquals(coroutine.owner, owner) && coroutine.routine == routine)
-                {
-                    Finish(coroutine);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine coroutine in running.ToArray())
@@ -280,15 +212,6 @@ namespace UnityEngine
                     Finish(coroutine);
                 }
             }
-        }
-
-        internal static void Clear()
-        {
-            foreach (Coroutine coroutine in running)
-            {
-                coroutine.finished = true;
-            }
-            running.Clear();
         }
     }
 }

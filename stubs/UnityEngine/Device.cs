@@ -1,45 +1,29 @@
 // Stand-in for Unity's device and quality settings: Screen, SleepTimeout, QualitySettings, SystemInfo, Graphics.
 namespace UnityEngine
 {
-    public struct Resolution
-    {
-        public int width;
-        public int height;
-        public int refreshRate;
-    }
-
     public static class Screen
     {
         public static int width = 1080;
         public static int height = 1920;
         public static float dpi = 420f;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static bool fullScreen = true;
-
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
-        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
     public enum AnisotropicFiltering
     {
         Disable,
-        Enable,
-        ForceEnable
+        Enable
     }
 
     public enum ShadowResolution

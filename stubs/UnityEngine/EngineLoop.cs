@@ -29,27 +29,13 @@ namespace UnityEngine
         private static readonly List<SceneEntry> scenes = new List<SceneEntry>();
         private static readonly List<KeyValuePair<SceneEntry, AsyncOperation>> pendingLoads = new List<KeyValuePair<SceneEntry, AsyncOperation>>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        private static SceneEntry activeScene;
         internal static int deferDepth;
-        internal static double levelLoadTime;
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
-
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         public static bool IsQuitting { get; internal set; }
 
         public static Vector3 MousePosition { get; set; }
-
-        public static string ActiveSceneName
-        {
-            get { return activeScene != null ? activeScene.name : ""; }
-        }
-
-        internal static int ActiveSceneIndex
-        {
-            get { return activeScene != null ? activeScene.buildIndex : -1; }
-        }
 
         public static void RegisterScene(string name, int buildIndex, Action build)
         {
@@ -166,38 +152,6 @@ namespace UnityEngine
             RefreshAll();
         }
 
-        public static void Reset()
-        {
-            deferDepth = 0;
-            foreach (Transform root in roots.ToArray())
-            {
-                DestroyNow(root.gameObject);
-            }
-            objects.Clear();
-            roots.Clear();
-            behaviours.Clear();
-            destroyQueue.Clear();
-            Coroutines.Clear();
-            scenes.Clear();
-            pendingLoads.Clear();
-            activeScene = null;
-            levelLoadTime = 0;
-            Time.Reset();
-            keysDown.Clear();
-            pendingKeys.Clear();
-            MousePosition = Vector3.zero;
-            IsQuitting = false;
-            Errors.Clear();
-            DG.Tweening.TweenRunner.Clear();
-            Resources.Clear();
-            PlayerPrefs.Unload();
-            Application.LastOpenedUrl = null;
-            Application.platform = RuntimePlatform.Android;
-            Application.systemLanguage = SystemLanguage.English;
-            AndroidJavaObject.Calls.Clear();
-            Debug.logger.logEnabled = false;
-        }
-
         internal static void Register(GameObject go)
         {
             objects.Add(go);
@@ -229,7 +183,6 @@ namespace UnityEngine
             {
                 exception = exception.InnerException;
             }
-            Errors.Add(exception);
             string owner = ReferenceEquals(context, null) ? "" : context.GetType().Name + ".";
             Console.Error.WriteLine("Exception in " + owner + what + ": " + exception);
         }
@@ -476,7 +429,6 @@ namespace UnityEngine
                 AsyncOperation operation = pendingLoads[0].Value;
                 if (!operation.allowSceneActivation)
                 {
-                    operation.progress = 0.9f;
                     return;
                 }
                 SceneEntry scene = pendingLoads[0].Key;
@@ -496,8 +448,6 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
-            activeScene = scene;
-            levelLoadTime = Time.timeExact;
             Build(scene.build);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: name, tag, layer, active state, components and their lookups.
+// Stand-in for UnityEngine.GameObject: name, tag, active state, components and their lookups.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,11 +14,6 @@ namespace UnityEngine
         private readonly RectTransform rectTransform;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -100,12 +95,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             Component component = (Component)Activator.CreateInstance(type, true);
@@ -169,32 +161,11 @@ namespace UnityEngine
             return result.Count > 0 ? result[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var result = new List<T>();
             Collect(result, true, includeInactive, false);
             return result.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = rectTransform; t != null; t = t.parent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T found = t.gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
         }
 
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
@@ -234,30 +205,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.SceneObjects(false))
-            {
-                if (go.name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.SceneObjects(false))
-            {
-                if (go.tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
     }
 }

@@ -4,15 +4,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Menu = 319,
-        Mouse0 = 323,
-        Mouse1 = 324
+        Escape = 27
     }
 
     public static class Input
@@ -23,11 +15,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key)
-        {
-            return EngineLoop.keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return EngineLoop.keysDown.Contains(key);
         }

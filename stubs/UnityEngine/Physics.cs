@@ -36,7 +36,5 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public bool isKinematic;
     }
 }

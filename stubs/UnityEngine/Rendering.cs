@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering data holders: Texture2D, Sprite, renderers, TextMesh, Canvas, CanvasGroup, SortingLayer.
+// Stand-in for Unity's rendering data holders: Texture2D, Sprite, renderers, TextMesh, Canvas, CanvasGroup.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,28 +90,20 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         // A blank placeholder: a 100x100 texture, centred pivot, 100 pixels per unit.
-        public Sprite() : this(new Texture2D(), new Rect(0f, 0f, 100f, 100f), new Vector2(50f, 50f), 100f)
+        public Sprite() : this(new Rect(0f, 0f, 100f, 100f), new Vector2(50f, 50f), 100f)
         {
         }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivotInPixels, float pixelsPerUnit)
+        private Sprite(Rect rect, Vector2 pivotInPixels, float pixelsPerUnit)
         {
-            this.texture = texture;
             this.rect = rect;
             pivot = pivotInPixels;
             this.pixelsPerUnit = pixelsPerUnit;
-        }
-
-        // pivot is given as a 0..1 fraction of the rect, as in Unity.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite(texture, rect, new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit);
         }
 
         public Rect textureRect { get { return rect; } }
@@ -132,12 +124,6 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingLayerID;
         public int sortingOrder;
-
-        public string sortingLayerName
-        {
-            get { return SortingLayer.IDToName(sortingLayerID); }
-            set { sortingLayerID = SortingLayer.NameToID(value); }
-        }
 
         // World-space box of what is drawn, centred on the transform and scaled by lossyScale.
         public virtual Bounds bounds
@@ -198,40 +184,15 @@ namespace UnityEngine
         }
     }
 
-    public static class SortingLayer
-    {
-        private static readonly List<string> names = new List<string> { "Default" };
-
-        // Layers are known by name; a name not seen before gets the next id.
-        public static int NameToID(string name)
-        {
-            int index = names.IndexOf(name);
-            if (index < 0)
-            {
-                names.Add(name);
-                index = names.Count - 1;
-            }
-            return index;
-        }
-
-        public static string IDToName(int id)
-        {
-            return id >= 0 && id < names.Count ? names[id] : "";
-        }
-    }
-
     public class Canvas : Behaviour
     {
         public bool overrideSorting;
         public string sortingLayerName = "Default";
         public int sortingOrder;
 
-        public static int ForceUpdateCount { get; private set; }
-
-        // Layout is not computed by the stand-in; the call is only counted.
+        // Layout is not computed by the stand-in.
         public static void ForceUpdateCanvases()
         {
-            ForceUpdateCount++;
         }
     }
 

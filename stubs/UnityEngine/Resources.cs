@@ -11,11 +11,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -96,11 +91,6 @@ namespace UnityEngine
             JsonConvert.PopulateObject(File.ReadAllText(file), asset, settings);
             loaded[key] = asset;
             return asset;
-        }
-
-        internal static void Clear()
-        {
-            loaded.Clear();
         }
 
         // Unity's serialized fields: public or [SerializeField], not [NonSerialized]; properties are not data.

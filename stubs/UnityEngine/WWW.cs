@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: a real HTTP GET started in the constructor. Requests to the time
-// service's host go to the address in TIME_SERVER_URL; with it unset they fail as a network error.
+// service's host go to the address in TIME_SERVER_URL; with it unset they fail at once with an empty body.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -7,22 +7,20 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private const string TimeServiceHost = "api.timeservice.example";
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<HttpResponseMessage> request;
-        private string errorText;
         private byte[] body = new byte[0];
         private bool done;
 
         public WWW(string url)
         {
-            this.url = url;
             Uri target;
             if (!Uri.TryCreate(url, UriKind.Absolute, out target))
             {
-                Fail("Malformed URL");
+                done = true;
                 return;
             }
             if (target.Host == TimeServiceHost)
@@ -31,15 +29,13 @@ namespace UnityEngine
                 Uri serverUri;
                 if (string.IsNullOrEmpty(server) || !Uri.TryCreate(server, UriKind.Absolute, out serverUri))
                 {
-                    Fail("Cannot resolve destination host");
+                    done = true;
                     return;
                 }
                 target = new Uri(serverUri, target.PathAndQuery);
             }
             request = client.GetAsync(target);
         }
-
-        public string url { get; private set; }
 
         // The stand-in waits for the answer (at most the client's timeout) the first time it is asked.
         public bool isDone
@@ -54,15 +50,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !isDone; }
-        }
-
-        public string error
-        {
-            get
-            {
-                Complete();
-                return errorText;
-            }
         }
 
         public byte[] bytes
@@ -92,26 +79,12 @@ namespace UnityEngine
                 {
                     body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 }
-                else
-                {
-                    errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                errorText = exception is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
+                // A network error or a timeout leaves the body empty.
             }
             done = true;
-        }
-
-        private void Fail(string message)
-        {
-            errorText = message;
-            done = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

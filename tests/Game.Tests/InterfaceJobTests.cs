@@ -94,7 +94,7 @@ public class InterfaceJobTests
         Assert.Contains("text timerText: 23:59:", tabShown);
         var tab = game.FindAll("OfferPurchaseTab")[0];
         Assert.Equal(1f, (float) game.Field(tab, "ches").localScale.x);
-        var canvasGroup = tab.GetComponent(game.Type("UnityEngine.CanvasGroup"));
+        var canvasGroup = tab.gameObject.GetComponent(game.Type("UnityEngine.CanvasGroup"));
         Assert.True(canvasGroup.blocksRaycasts);
 
         game.Run("press MainGameWindow.TryOpenOfferPopup;wait 2");
@@ -268,8 +268,7 @@ public class InterfaceJobTests
         var save = GameRun.NewSave();
         if (!allowed)
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", save);
-            UnityEngine.PlayerPrefs.SetInt(Constants.AmplitudePossibilitySendIdSaveKey, 0);
+            File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"ints\":{\"" + Constants.AmplitudePossibilitySendIdSaveKey + "\":0}}");
         }
         var game = new IsolatedGame(save);
         game.Run(IsolatedGame.ReadComics + ";" + InterfacePlay.MergeTutorial + ";press GuiController.OpenWikiPopup;wait 1");

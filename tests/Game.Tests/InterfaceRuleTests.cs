@@ -107,7 +107,7 @@ public class InterfaceRuleTests
         InterfacePlay.MergeAPair(game);
         game.Run("press OfferPurchasePopup.Close;wait 2");
         var timer = game.Static("PlayerData", "PlayerTimersDataWrapper").GetTimer(game.Enum("TypeTimer", "OfferPurchaseNoAdsAnd60Diamonds"));
-        var canvasGroup = game.FindAll("OfferPurchaseTab")[0].GetComponent(game.Type("UnityEngine.CanvasGroup"));
+        var canvasGroup = game.FindAll("OfferPurchaseTab")[0].gameObject.GetComponent(game.Type("UnityEngine.CanvasGroup"));
         Assert.True(canvasGroup.blocksRaycasts);
         timer.TimeEnd = timer.TimeStart + 1;
         game.Run("wait 1");

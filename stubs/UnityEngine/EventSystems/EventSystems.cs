@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems: the pointer handler interfaces, event data and EventSystem.current.
+// Stand-in for Unity's UnityEngine.EventSystems: the pointer handler interfaces, event data and EventSystem.
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
@@ -8,16 +8,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IBeginDragHandler : IEventSystemHandler
@@ -39,27 +29,11 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentInputModule = eventSystem;
-        }
-
-        public EventSystem currentInputModule { get; private set; }
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
         }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left,
-            Right,
-            Middle
-        }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
@@ -68,26 +42,10 @@ namespace UnityEngine.EventSystems
         public Vector2 delta;
         public Vector2 pressPosition;
         public GameObject pointerDrag;
-        public GameObject pointerPress;
-        public InputButton button;
     }
 
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
-
-        private void OnEnable()
-        {
-            current = this;
-        }
-
-        private void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
     }
 
     public abstract class BaseRaycaster : MonoBehaviour

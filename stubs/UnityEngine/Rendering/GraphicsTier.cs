@@ -4,7 +4,6 @@ namespace UnityEngine.Rendering
     public enum GraphicsTier
     {
         Tier1,
-        Tier2,
         Tier3
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
         public RectTransform rectTransform
         {
@@ -21,18 +20,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         private float fill = 1f;
 
         public Sprite sprite;
-        public Type type = Type.Simple;
 
         public float fillAmount
         {
@@ -90,9 +80,7 @@ namespace UnityEngine.UI
         public enum BlockingObjects
         {
             None,
-            TwoD,
-            ThreeD,
-            All
+            TwoD
         }
 
         public BlockingObjects blockingObjects = BlockingObjects.None;
