@@ -79,7 +79,7 @@ namespace DG.Tweening
         {
             var end = path.Length > 0 ? path[path.Length - 1] : Vector3.zero;
             return new ValueTweener<Vector3>(target, () => target.position, v => target.position = v, end, duration,
-                (a, b, f) => PathPoint(a, path, pathType, f));
+                (a, b, f) => PathPoint(a, path, f));
         }
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
@@ -139,7 +139,7 @@ namespace DG.Tweening
         }
 
         // A walk from the start through the waypoints along a Catmull-Rom curve.
-        private static Vector3 PathPoint(Vector3 start, Vector3[] path, PathType pathType, float f)
+        private static Vector3 PathPoint(Vector3 start, Vector3[] path, float f)
         {
             var points = new Vector3[path.Length + 1];
             points[0] = start;

@@ -1,6 +1,5 @@
-// Stand-in for the Spine runtime (namespace Spine): an AnimationState keeping an entry for each track set.
-using System.Collections.Generic;
-
+// Stand-in for the Spine runtime (namespace Spine): an AnimationState that takes the game's calls; nothing is drawn
+// and nothing reads the tracks back.
 namespace Spine
 {
     public class TrackEntry
@@ -9,23 +8,17 @@ namespace Spine
 
     public class AnimationState
     {
-        private readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry();
-            tracks[trackIndex] = entry;
-            return entry;
+            return new TrackEntry();
         }
 
         public void ClearTrack(int trackIndex)
         {
-            tracks.Remove(trackIndex);
         }
 
         public void ClearTracks()
         {
-            tracks.Clear();
         }
     }
 }

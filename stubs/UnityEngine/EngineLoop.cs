@@ -71,11 +71,8 @@ namespace UnityEngine
                     }
                 }
             }
-            if (Time.timeScale > 0f)
-            {
-                Send("FixedUpdate");
-                Coroutines.Run(Coroutines.Phase.Fixed);
-            }
+            Send("FixedUpdate");
+            Coroutines.Run(Coroutines.Phase.Fixed);
             Send("Update");
             Coroutines.Run(Coroutines.Phase.Update);
             DG.Tweening.TweenRunner.Update(Time.deltaTime);

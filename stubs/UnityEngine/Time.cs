@@ -1,16 +1,18 @@
-// Stand-in for UnityEngine.Time: game time advanced by EngineLoop in fixed steps (no sleeping).
+// Stand-in for UnityEngine.Time: game time advanced by EngineLoop in fixed steps (no sleeping). Nothing scales
+// or pauses it, so the real time since start is the game time.
 namespace UnityEngine
 {
     public static class Time
     {
         internal const float Step = 1f / 30f;
         internal static double timeExact;
-        internal static double unscaledTimeExact;
-        private static float scale = 1f;
 
         public static float fixedDeltaTime { get; set; } = Step;
 
-        public static float deltaTime { get; internal set; } = Step;
+        public static float deltaTime
+        {
+            get { return Step; }
+        }
 
         public static int frameCount { get; internal set; }
 
@@ -21,20 +23,13 @@ namespace UnityEngine
 
         public static float realtimeSinceStartup
         {
-            get { return (float)unscaledTimeExact; }
-        }
-
-        public static float timeScale
-        {
-            get { return scale; }
+            get { return (float)timeExact; }
         }
 
         internal static void Advance()
         {
             frameCount++;
-            deltaTime = Step * scale;
-            unscaledTimeExact += Step;
-            timeExact += deltaTime;
+            timeExact += Step;
         }
     }
 }

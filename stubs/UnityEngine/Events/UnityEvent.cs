@@ -1,20 +1,13 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent keep listeners and call them in order.
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent. The game adds no listeners in code, and the
+// scenes' persistent ones are not rebuilt, so Invoke has nothing to call.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public class UnityEvent
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
         public void Invoke()
         {
-            foreach (UnityAction listener in listeners.ToArray())
-            {
-                listener();
-            }
         }
     }
 }
