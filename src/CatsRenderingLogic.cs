@@ -128,6 +128,8 @@ public class CatsRenderingLogic : MonoBehaviour
             // Fades in over 0.3 s, holds 0.2 s, then fades out over 0.4 s while stretching to 3 in
             // Y and squeezing to 0.5 in X. Scale is reset to baseScale above, so every flash
             // starts from the same shape.
+            // A flash still running is killed, so only one animates the light.
+            lightingSequence?.Kill();
             lightingSequence = DOTween.Sequence().
                 Append(lightSprite.DOFade(1f, 0.3f).SetEase(Ease.InOutQuint)).
                 Append(lightSprite.DOFade(0f, 0.4f).SetEase(Ease.InSine).SetDelay(0.2f)).
@@ -153,7 +155,7 @@ public class CatsRenderingLogic : MonoBehaviour
     {
         set
         {
-            hatSprite.enabled = false;
+            hatSprite.enabled = value;
         }
     }
 

@@ -48,7 +48,8 @@ public class CoinObjectScript : MonoBehaviour
         coinIcoSpriteRenderer.sprite = isX2Effect == false ? simpleCoinSprite : x2CoinsSprite;
         transform.position  = position;
         tempCoin = coins;
-        coinInfoGameObject.SetActive(false);
+        // Active, so the renderers report their real bounds below.
+        coinInfoGameObject.SetActive(true);
         coinsText.text = coinsTextString;
         coinsText.color = Color.white.SetAlpha(0f);
         // Spans from the text's lower corner to the icon's upper corner. Shifting by this centre's

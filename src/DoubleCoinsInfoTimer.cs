@@ -21,6 +21,11 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
         Refresh();
     }
 
+    private void OnDestroy()
+    {
+        TimeController.Instance.OnUpdateEvent -= Refresh;
+    }
+
     private void Refresh()
     {
         var timeController = TimeController.Instance;

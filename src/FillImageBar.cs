@@ -32,7 +32,8 @@ public class FillImageBar : MonoBehaviour
     /// </summary>
     private void OnValidate()
     {
-        SetFill(ammount);
+        if (imageFill != null)
+            SetFill(ammount);
     }
 
     #endregion

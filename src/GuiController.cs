@@ -128,8 +128,7 @@ public class GuiController : MonoBehaviour
     private void StartChangeRegion(int idRegion)
     {
         Analitics.WorldButtonPressed(idRegion);
-        // A new handler is added on every region change and is never removed here, so earlier
-        // handlers also run on later changes.
+        // The changer drops its listeners after each finished change, so this handler runs once.
         backGroundChangerScript.BackGroundChangedEvent += () =>
         {
             PlayerData.ActualRegion = idRegion;

@@ -84,6 +84,8 @@ public class OfferPurchasesController : MonoBehaviour
         }
         else
         {
+            // Removed first, so several triggers while popups are open leave one handler.
+            BasePopup.CountPopupsChangedEvent -= ChangedCountPopupsHandler;
             BasePopup.CountPopupsChangedEvent += ChangedCountPopupsHandler;
         }
     }

@@ -42,6 +42,8 @@ public class ProgressBar : MonoBehaviour
 	public void StartFilling(float targetAmount, float time, bool withShine, System.Action callBack = null)
 	{
 		
+		// A fill still running completes first, so it cannot end the new one.
+		StopFilling();
 		// On completion snaps to the exact target, so rounding in the tweens never leaves a gap.
 		filling = DOTween.Sequence().OnComplete(()=>
 		{

@@ -18,8 +18,8 @@ public class RegionButton : MonoBehaviour
 	{
 		get
 		{
-			// Reports false while any parent is inactive, even if the marker itself is on.
-			return AttentionObject.activeInHierarchy;
+			// The marker's own state, also while a parent is inactive.
+			return AttentionObject.activeSelf;
 		}
 	}
 

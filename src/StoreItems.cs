@@ -75,7 +75,7 @@ public class StoreItems : ScriptableObject
 	public static Sprite FindGoodsSprite(int countGoods, TypeMoney typeMoneyGoods)
 	{
 		var result =
-			current.All.FirstOrDefault(x => x.CountGoods == countGoods && x.TypeMoney == typeMoneyGoods).Ico;
+			Current.All.FirstOrDefault(x => x.CountGoods == countGoods && x.TypeMoney == typeMoneyGoods).Ico;
 		return result;
 	}
 

@@ -101,6 +101,20 @@ public class InterfaceRuleTests
     }
 
     [Fact]
+    public void MergesWhileAPopupIsOpenStartTheOfferOnce()
+    {
+        var game = InterfacePlay.AfterTutorial();
+        game.Run("tap Capsule 1;wait 2;tap Capsule 1;wait 2;tap Capsule 1;wait 2;tap Capsule 1;wait 2;press GuiController.OpenSettingsPopup;wait 1");
+        InterfacePlay.MergeAPair(game);
+        InterfacePlay.MergeAPair(game);
+        game.Run("press SimplePopup.PressNo;wait 1;press NewCatPopup.PressYes;wait 3");
+        Assert.Contains("popups: \n", game.Run("press OfferPurchasePopup.Close;wait 3;show").Replace("\r", ""));
+        var timers = (System.Collections.IEnumerable) game.Static("PlayerData", "PlayerTimersDataWrapper").GetAllTimer();
+        Assert.Single(timers.Cast<dynamic>(), x => x.GetTypeTimer.ToString() == "OfferPurchaseNoAdsAnd60Diamonds");
+        game.Quit();
+    }
+
+    [Fact]
     public void OfferTabHidesWhenItsTimerEnds()
     {
         var game = InterfacePlay.AfterTutorial();

@@ -163,6 +163,22 @@ public class ProgressRuleTests
         Assert.Equal(0.2f, timer.GetProgress(150), 4);
     }
 
+    [Fact]
+    public void ATimerAheadOfTheClockMovesBackWithItsLengthKept()
+    {
+        var game = Progress.Start(GameRun.NewSave());
+        dynamic timer = Progress.Timer(game, "CreateTimer", game.Enum("TypeTimer", "DoubleCoinsTimer"), 600.0, new object[0]);
+        // The clock went back 1000 s since the timer started.
+        timer.TimeStart += 1000;
+        timer.TimeEnd += 1000;
+        game.Run("wait 1");
+        var now = (double) Progress.Timer(game, "GetCurrentTime");
+        Assert.False((bool) timer.IsDone);
+        Assert.Equal(600, (double) (timer.TimeEnd - timer.TimeStart), 3);
+        Assert.InRange((double) timer.TimeStart, now - 2, now);
+        game.Quit();
+    }
+
     [Theory]
     [InlineData(false, 13)]
     [InlineData(true, 20)]
