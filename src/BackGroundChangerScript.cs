@@ -32,7 +32,7 @@ public class BackGroundChangerScript : MonoBehaviour
         backGroundUnderTransfrom = backGroundUnderImage.transform;
     }
 
-    public void StartChangeRegion(int idNewRegion, bool withAnim = false, float timeAnim = 0.5f)
+    public void StartChangeRegion(int idNewRegion, bool withAnim = false, float timeAnim = Constants.TimeOfChangingBackgrounds)
     {
         Sprite spriteForChange = CatsAndUniversesDB.GetSpriteOfRegionInUniverse(PlayerData.PlayerProgressData.GetActualUniverse, PlayerData.ActualRegion);
         Sprite spriteForUnder = CatsAndUniversesDB.GetSpriteOfRegionInUniverse(PlayerData.PlayerProgressData.GetActualUniverse, idNewRegion);

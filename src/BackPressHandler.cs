@@ -2,29 +2,29 @@ using UnityEngine;
 
 public class BackPressHandler : MonoBehaviour
 {
-    static System.Action hd;
+    static System.Action backPressEvent;
     public static event System.Action BackPressEvent
     {
         add
         {
-            var handler = hd;
+            var handler = backPressEvent;
             System.Action comparand;
-            // Retry until no other thread replaced hd between the read and the swap, so concurrent
-            // subscriptions are never lost.
+            // Retry until no other thread replaced backPressEvent between the read and the swap, so
+            // concurrent subscriptions are never lost.
             do
             {
                 comparand = handler;
-                handler = System.Threading.Interlocked.CompareExchange(ref hd, comparand + value, comparand);
+                handler = System.Threading.Interlocked.CompareExchange(ref backPressEvent, comparand + value, comparand);
             } while (handler != comparand);
         }
         remove
         {
-            var handler = hd;
+            var handler = backPressEvent;
             System.Action comparand;
             do
             {
                 comparand = handler;
-                handler = System.Threading.Interlocked.CompareExchange(ref hd, comparand - value, comparand);
+                handler = System.Threading.Interlocked.CompareExchange(ref backPressEvent, comparand - value, comparand);
             } while (handler != comparand);
         }
     }
@@ -51,7 +51,7 @@ public class BackPressHandler : MonoBehaviour
             {
                 return;
             }
-            hd?.Invoke();
+            backPressEvent?.Invoke();
         }
     }
 }

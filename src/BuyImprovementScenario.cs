@@ -119,8 +119,8 @@ public class BuyImprovementScenario : MonoBehaviour, ITutorialScenario
 		tutorialHand.StopMove();
 		tutorialHand.StopClicking();
 		tutorialHand.gameObject.SetActive(false);
-		UpgradeShopPopup catShopPopup = guiController.GetActivePopup<UpgradeShopPopup>();
-		catShopPopup.Close();
+		UpgradeShopPopup upgradeShopPopup = guiController.GetActivePopup<UpgradeShopPopup>();
+		upgradeShopPopup.Close();
 
 		// The next popup count change after Close is taken as the shop closing.
 		BasePopup.CountPopupsChangedEvent += UpgradeShopPopupClosed;

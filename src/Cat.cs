@@ -457,7 +457,7 @@ public class Cat : MonoBehaviour
         if (nextCatInfo.IdRegion != actualCatInfo.IdRegion)
         {
             // A target region holding 16 cats blocks a merge that would move the result there.
-            if (PlayerData.PlayerResourcesData.GetCountCatsByRegion(nextCatInfo.IdRegion) >= 16)
+            if (PlayerData.PlayerResourcesData.GetCountCatsByRegion(nextCatInfo.IdRegion) >= Constants.MaxNumberOfObjectsInRegion)
             {
                 GuiController.Instance.OpenNoRoomPopup(nextId, false);
                 return;
@@ -470,16 +470,16 @@ public class Cat : MonoBehaviour
         Vector2 midlePos = (GetPosition + cat.GetPosition) / 2;
         // This value is used as the tween duration. Distance 3 gives 9 / 14.492754 ≈ 0.62, and
         // with scale 1 times 0.5 that is ≈ 0.31 s.
-        float speed = (GetPosition - cat.GetPosition).sqrMagnitude / 14.492754f / actualCatInfo.ScaleFactor * 0.5f;
+        float mergeTime = (GetPosition - cat.GetPosition).sqrMagnitude / 14.492754f / actualCatInfo.ScaleFactor * 0.5f;
 
         // Region switching stays off while a merge runs. MergeComplite undoes it.
         BlockPossibleToChangeRegion();
         if (MergeStartEvent != null)
             MergeStartEvent(this, midlePos);
 
-        cat.GoToPositionAndDie(midlePos, speed);
+        cat.GoToPositionAndDie(midlePos, mergeTime);
         // Only this cat passes MergeComplite, so the merge end fires once per pair.
-        GoToPositionAndDie(midlePos, speed, MergeComplite);
+        GoToPositionAndDie(midlePos, mergeTime, MergeComplite);
     }
 
     public void KillCat()

@@ -12,9 +12,9 @@ public class CatMoneyGeneratorLogic : System.IDisposable
     {
         CoinObjectScript coin = MoneyObjectsPool.GetCoinObject();
         // About 80% of coins get 1x; the rest get a multiplier in [1.5, 3), e.g. 0.5 gives 2.25.
-        float random = Random.value > 0.2f ? 1f : Random.value * 1.5f + 1.5f;
+        float multiplier = Random.value > 0.2f ? 1f : Random.value * 1.5f + 1.5f;
         // E.g. rate 10, bonus 2, multiplier 2.25 gives 45.
-        float priceCoin = actualCatInfo.CoinPerSecond * PlayerData.GetBonusCoinFactor * random;
+        float priceCoin = actualCatInfo.CoinPerSecond * PlayerData.GetBonusCoinFactor * multiplier;
         // The cast to ulong truncates the fraction, so 45.9 pays 45 while the label shows the
         // unrounded value.
         coin.Show(GetSpawnPoint(minimum, maximum),(ulong)priceCoin, $"+{GameHelper.FormatPrice(priceCoin, true)}", TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer) != null);

@@ -29,8 +29,8 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
     private void Refresh()
     {
         var timeController = TimeController.Instance;
-        var soldierTimer = timeController.GetTimer(TypeTimer.DoubleCoinsTimer);
-        if (soldierTimer == null)
+        var doubleCoinsTimer = timeController.GetTimer(TypeTimer.DoubleCoinsTimer);
+        if (doubleCoinsTimer == null)
         {
             gameObject.SetActive(false);
             return;
@@ -38,9 +38,9 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
 
         // Destroying the timer first means later ticks take the null branch, so income
         // recalculation and the continue offer run only once.
-        if (soldierTimer.IsDone)
+        if (doubleCoinsTimer.IsDone)
         {
-            TimeController.Instance.DestroyTimer(soldierTimer);
+            TimeController.Instance.DestroyTimer(doubleCoinsTimer);
             gameObject.SetActive(false);
             GameController.Instance.CalculateCoinsPerSecond();
             DoubleMoneyManager.TryOpenOfferContinueX2Popup();
@@ -49,8 +49,8 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
 
         gameObject.SetActive(true);
         // Progress is inverted so the bar drains from full to empty.
-        fillAmountImage.fillAmount = 1 - soldierTimer.GetProgress(timeController.GetCurrentTime());
-        TimeSpan timeSpan = timeController.GetTimeLeft(soldierTimer, timeController.GetCurrentTime());
+        fillAmountImage.fillAmount = 1 - doubleCoinsTimer.GetProgress(timeController.GetCurrentTime());
+        TimeSpan timeSpan = timeController.GetTimeLeft(doubleCoinsTimer, timeController.GetCurrentTime());
         // Shown as hours:minutes with seconds dropped. Example: 1 h 5 min 40 s shows "01:05".
         timeText.text = string.Format("{0:00}:{1:00}", timeSpan.Hours, timeSpan.Minutes);
     }

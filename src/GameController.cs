@@ -180,14 +180,14 @@ public class GameController : MonoBehaviour
         // Whole minutes, after halving, decide below whether the collect popup is shown; under one
         // minute the coins are added at once.
         long minutesOfAbsence = (long)timeOfAbsence / 60;
-        long maxAbsenceTime = 10L - PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level;
+        long secondsPerCapsule = 10L - PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level;
         // One capsule is counted per capsule interval of halved absence, e.g. level 4 gives 6
         // seconds, so 300 seconds gives 50 before the clamp.
-        int countCreaturesInAbsenceTime = (int)(timeOfAbsence / maxAbsenceTime);
+        int countCreaturesInAbsenceTime = (int)(timeOfAbsence / secondsPerCapsule);
         int countAllCreaures = PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0);
         // Capsules plus region 0 creatures are capped at 16 in total; when 16 or more are already
         // present, the upper bound drops to zero or below and no capsules are made.
-        countCreaturesInAbsenceTime = Mathf.Clamp(countCreaturesInAbsenceTime, 0, 16 - countAllCreaures);
+        countCreaturesInAbsenceTime = Mathf.Clamp(countCreaturesInAbsenceTime, 0, Constants.MaxNumberOfObjectsInRegion - countAllCreaures);
         for (int a = 0; a < countCreaturesInAbsenceTime; ++a)
         {
             createCreaturesAndCapsulesLogic.CreateNewCapsule();
@@ -226,12 +226,12 @@ public class GameController : MonoBehaviour
                 timeOfDoubleCoins = timeOfAbsence;
                 // Elapsed bonus time is the full bonus length minus what was left; it is floored
                 // at zero so the progress never starts below zero.
-                var oldTimeLeft = Constants.DoubleCoinsTime - doubleCoinsTimeLeft.TotalSeconds;
-                if (oldTimeLeft <= 0)
+                var elapsedBonusTime = Constants.DoubleCoinsTime - doubleCoinsTimeLeft.TotalSeconds;
+                if (elapsedBonusTime <= 0)
                 {
-                    oldTimeLeft = 0;
+                    elapsedBonusTime = 0;
                 }
-                doubleCoinsTimer.SetCurrentProgress((float)(timeOfDoubleCoins + oldTimeLeft) / Constants.DoubleCoinsTime, TimeController.Instance.GetCurrentTime());
+                doubleCoinsTimer.SetCurrentProgress((float)(timeOfDoubleCoins + elapsedBonusTime) / Constants.DoubleCoinsTime, TimeController.Instance.GetCurrentTime());
             }
         }
         // Doubled seconds are subtracted from the absence so those seconds are not also paid at
@@ -272,8 +272,8 @@ public class GameController : MonoBehaviour
     {
         isGamePaused = value;
         var timeController = TimeController.Instance;
-        var newTimeCapsule = timeController.GetTimer(TypeTimer.CreateCapsuleTimer);
-        newTimeCapsule.SetPause(value, timeController.GetCurrentTime());
+        var capsuleTimer = timeController.GetTimer(TypeTimer.CreateCapsuleTimer);
+        capsuleTimer.SetPause(value, timeController.GetCurrentTime());
     }
 
     public bool IsGamePaused

@@ -72,7 +72,7 @@ public class GuiController : MonoBehaviour
         backGroundChangerScript.Init();
         // Region 0 is shown at startup without a transition; the 0.5 is the duration passed to the
         // changer.
-        backGroundChangerScript.StartChangeRegion(0, false, 0.5f);
+        backGroundChangerScript.StartChangeRegion(0, false, Constants.TimeOfChangingBackgrounds);
         activePopups = new List<BasePopup>(5);
 
         guiUnblurController.Init();
@@ -135,7 +135,7 @@ public class GuiController : MonoBehaviour
             EndChangeRegionEvent?.Invoke();
         };
 
-        backGroundChangerScript.StartChangeRegion(idRegion, true, 0.5f);
+        backGroundChangerScript.StartChangeRegion(idRegion, true, Constants.TimeOfChangingBackgrounds);
 
         StartChangeRegionEvent?.Invoke(idRegion);
     }

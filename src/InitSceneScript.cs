@@ -26,9 +26,9 @@ public class InitSceneScript : MonoBehaviour
         MainMusicController.Init();
         // Any saved volume other than 0 or 0.3 is forced to 0.3, so music is either muted or at
         // 0.3.
-        if (PlayerData.MusicVolume != 0 && PlayerData.MusicVolume != 0.3f)
+        if (PlayerData.MusicVolume != 0 && PlayerData.MusicVolume != Constants.MusicVolumeMax)
         {
-            PlayerData.MusicVolume = 0.3f;
+            PlayerData.MusicVolume = Constants.MusicVolumeMax;
         }
         MainMusicController.Volume = PlayerData.MusicVolume;
     

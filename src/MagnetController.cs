@@ -106,7 +106,7 @@ public class MagnetController : MonoBehaviour
 
             // A merge that would move up into another region is refused once that region holds 16
             // or more cats. The pair is left untouched.
-            if (resultMergeCatDBItem.IdRegion != actualCatDBItem.IdRegion && PlayerData.PlayerResourcesData.GetCountCatsByRegion(resultMergeCatDBItem.IdRegion) >= 16)
+            if (resultMergeCatDBItem.IdRegion != actualCatDBItem.IdRegion && PlayerData.PlayerResourcesData.GetCountCatsByRegion(resultMergeCatDBItem.IdRegion) >= Constants.MaxNumberOfObjectsInRegion)
             {
                 return startMergeSuccessful;
             }
@@ -160,7 +160,7 @@ public class MagnetController : MonoBehaviour
                     CatDBItem resultMergeCatDBItem = CatsAndUniversesDB.GetCatInfo(PlayerData.PlayerProgressData.GetActualUniverse, catsForMerging[0].Id + 1);
                     CatDBItem actualCatDBItem = CatsAndUniversesDB.GetCatInfo(PlayerData.PlayerProgressData.GetActualUniverse, catsForMerging[0].Id);
 
-                    if (resultMergeCatDBItem.IdRegion != actualCatDBItem.IdRegion && PlayerData.PlayerResourcesData.GetCountCatsByRegion(resultMergeCatDBItem.IdRegion) >= 16)
+                    if (resultMergeCatDBItem.IdRegion != actualCatDBItem.IdRegion && PlayerData.PlayerResourcesData.GetCountCatsByRegion(resultMergeCatDBItem.IdRegion) >= Constants.MaxNumberOfObjectsInRegion)
                     {
                         // The first shuffled group that is blocked ends the attempt. Later groups
                         // are not tried.

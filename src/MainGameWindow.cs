@@ -78,10 +78,10 @@ public class MainGameWindow : MonoBehaviour
         regionButtonsController.ShowButtons(openedRegions);
 
         openedRegions++;
-        regionButtonsController.ShowLockButton(openedRegions <= 5 ? openedRegions - 1 : -1);
+        regionButtonsController.ShowLockButton(openedRegions <= Constants.MaxNumberOfRegion ? openedRegions - 1 : -1);
         regionButtonsController.SetActiveRegionButton(PlayerData.ActualRegion, false);
         // The restart button appears only when the current region is index 4.
-        regionButtonsController.ShowRestartGameButton(PlayerData.ActualRegion + 1 == 5);
+        regionButtonsController.ShowRestartGameButton(PlayerData.ActualRegion + 1 == Constants.MaxNumberOfRegion);
     }
 
     public void TryChangeRegion(int idRegion)

@@ -72,15 +72,15 @@ public class MergeScenario : MonoBehaviour, ITutorialScenario
 		tutorialHand.StopMove();
 		tutorialHand.StopClicking();
 
-		// Expects at least two active cats, one from each capsule; the hand drags from cat[1] to
-		// cat[0].
-		List<Cat> cat = catController.GetAllActiveCats();
-		tutorialHand.CreateExampleCat(cat[1].transform);
+		// Expects at least two active cats, one from each capsule; the hand drags from cats[1] to
+		// cats[0].
+		List<Cat> cats = catController.GetAllActiveCats();
+		tutorialHand.CreateExampleCat(cats[1].transform);
 
 		// Destinations are recomputed on each call so the hand follows the cats if they move.
-		Func<Vector3> firstDestination = () => Camera.main.WorldToScreenPoint(cat[1].transform.position + Vector3.up * 0.3f);
-		Func<Vector3> secondDestination = () => Camera.main.WorldToScreenPoint(cat[0].transform.position + Vector3.up * 0.3f);
-		tutorialHand.Sliding(cat[1].transform, cat[0].transform, firstDestination, secondDestination);
+		Func<Vector3> firstDestination = () => Camera.main.WorldToScreenPoint(cats[1].transform.position + Vector3.up * 0.3f);
+		Func<Vector3> secondDestination = () => Camera.main.WorldToScreenPoint(cats[0].transform.position + Vector3.up * 0.3f);
+		tutorialHand.Sliding(cats[1].transform, cats[0].transform, firstDestination, secondDestination);
 		// Never unsubscribed; the hand is hidden on every later merge too.
 		catController.CreatedNewCatEvent += () =>
 		{

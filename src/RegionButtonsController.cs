@@ -28,10 +28,10 @@ public class RegionButtonsController : MonoBehaviour
 	private Transform arrow;
 
     [SerializeField]
-    private Sprite[] regionIcons = new Sprite[5];
+    private Sprite[] regionIcons = new Sprite[Constants.MaxNumberOfRegion];
 
 	[SerializeField] 
-	private RegionButton[] regionButtons = new RegionButton[5];
+	private RegionButton[] regionButtons = new RegionButton[Constants.MaxNumberOfRegion];
 
 	private Tween glowingTween;
 	#endregion
@@ -106,7 +106,7 @@ public class RegionButtonsController : MonoBehaviour
 			regionButtons[0].SetActiveAttention(false);
 			return;
 		}
-		if (PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0) >= 16)
+		if (PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0) >= Constants.MaxNumberOfObjectsInRegion)
 		{
 			// Analytics fire only when the flag turns on, not on every check.
 			if (!regionButtons[0].IsAttentionActive)

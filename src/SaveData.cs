@@ -35,7 +35,7 @@ public class SaveData
         TimersData = new PlayerTimersData();
 
         // New saves start at the latest version and need no upgrade.
-        version = 2;
+        version = LAST_MAJOR_VERSION;
     }
 
     public void UpdateSave()

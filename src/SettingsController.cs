@@ -34,7 +34,7 @@ public class SettingsController : MonoBehaviour
     public void ToggleSound()
     {
         // Sound switches between 0 and 1.
-        PlayerData.SoundVolume = PlayerData.SoundVolume > 0 ? 0 : 1;
+        PlayerData.SoundVolume = PlayerData.SoundVolume > 0 ? 0 : Constants.SoundVolumeMax;
         SoundController.Volume = PlayerData.SoundVolume;
 
         Show();
@@ -43,7 +43,7 @@ public class SettingsController : MonoBehaviour
     public void ToggleMusic()
     {
         // Music turns back on at 0.3, not at full volume.
-        PlayerData.MusicVolume = (PlayerData.MusicVolume > 0) ? 0 : 0.3f;
+        PlayerData.MusicVolume = (PlayerData.MusicVolume > 0) ? 0 : Constants.MusicVolumeMax;
         MainMusicController.Volume = PlayerData.MusicVolume;
 
         Show();
