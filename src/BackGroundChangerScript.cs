@@ -67,7 +67,7 @@ public class BackGroundChangerScript : MonoBehaviour
         {
             // Higher region id: the new image is brought in front, starting at 5x and transparent,
             // then shrinks to 1x and fades in while the game objects shrink to 0.1x.
-            backGroundAboveTransfrom.transform.SetAsFirstSibling();
+            backGroundAboveTransfrom.SetAsFirstSibling();
             backGroundUnderImage.transform.localScale = Vector3.one * 5;
             backGroundUnderImage.color = backGroundAboveImage.color.SetAlpha(0);
             sequence.Append(backGroundUnderTransfrom.DOScale(1, timeAnim));
@@ -82,7 +82,7 @@ public class BackGroundChangerScript : MonoBehaviour
     {
         // Puts the above image back on top with the new sprite and resets colours and scales, so
         // the next change starts from a neutral layout.
-        backGroundAboveTransfrom.transform.SetAsLastSibling();
+        backGroundAboveTransfrom.SetAsLastSibling();
         backGroundAboveImage.sprite = backGroundUnderImage.sprite;
         backGroundUnderImage.color = backGroundAboveImage.color = Color.white;
         gameObjectsTransform.localScale = backGroundUnderTransfrom.localScale = backGroundAboveTransfrom.localScale = Vector3.one;

@@ -67,7 +67,7 @@ public class CapsuleProgress : MonoBehaviour
 
         // Endless spin of the shine; it has to be killed in the sequence's completion or it keeps
         // running after the shine is hidden.
-        var shineRotation = shineImage.transform.DOLocalRotate(new Vector3(0.0f, 0.0f, -360.0f), timebase * 3.0f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart); ;
+        var shineRotation = shineImage.transform.DOLocalRotate(new Vector3(0.0f, 0.0f, -360.0f), timebase * 3.0f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
 
         // Timeline with timebase 0.7: about 0.7 s fade in, 0.47 s pause, 0.7 s text grow, 1.05 s
         // hold, 0.7 s shrink, 0.47 s pause, 0.7 s fade out.

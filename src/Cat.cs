@@ -318,8 +318,7 @@ public class Cat : MonoBehaviour
         {
             catsRenderingLogic.LevelText = PlayerData.PlayerProgressData.GetCountOpenedCatsInRegion(actualCatInfo.IdRegion).ToString();
         }
-        TypeAI typeAi = (isLastCatInUniverse ? TypeAI.Ball : TypeAI.Cat);
-        SetNewCatAI(typeAi);
+        SetNewCatAI(isLastCatInUniverse ? TypeAI.Ball : TypeAI.Cat);
         TurnOnCatTapDragLogic();
     }
 
@@ -468,9 +467,9 @@ public class Cat : MonoBehaviour
         SetCatAsMergining();
 
         Vector2 midlePos = (GetPosition + cat.GetPosition) / 2;
-        // This value is used as the tween duration. Distance 3 gives 9 / 14.492754 ≈ 0.62, and
+        // This value is used as the tween duration. Distance 3 gives 9 / (4 / 0.276) ≈ 0.62, and
         // with scale 1 times 0.5 that is ≈ 0.31 s.
-        float mergeTime = (GetPosition - cat.GetPosition).sqrMagnitude / 14.492754f / actualCatInfo.ScaleFactor * 0.5f;
+        float mergeTime = (GetPosition - cat.GetPosition).sqrMagnitude / (Constants.RadiusOfMergeCats / Constants.BaseScaleFactor) / actualCatInfo.ScaleFactor * 0.5f;
 
         // Region switching stays off while a merge runs. MergeComplite undoes it.
         BlockPossibleToChangeRegion();

@@ -180,10 +180,8 @@ public class CatController : MonoBehaviour
 
         // Finds the nearest cat again using a 0.01 tolerance on the squared distance. On a tie,
         // the cat earlier in activeCats wins.
-        var catWithMinDistace = catsArray.First(x =>
+        return catsArray.First(x =>
             Math.Abs((x.GetPosition - whoAsks.GetPosition).sqrMagnitude - minDistance) < 0.01f);
-
-        return catWithMinDistace;
     }
 
     public void MergeStartHandler(Cat cat, Vector3 position)

@@ -100,7 +100,7 @@ public class DiamondObjectScript : MonoBehaviour
         }
         
         tempDianond = 0;
-        SoundController.Play2D((string)diamondSound);
+        SoundController.Play2D(diamondSound);
         var sequence = DOTween.Sequence();
         sequence.Append(diamondInfoTranform.DOLocalMoveY(diamondInfoTranform.localPosition.y + 1f, 1f));
         // The shine grows to 6 in 0.25 s, then shrinks to 0.1 over the next 0.25 s while turning

@@ -182,12 +182,12 @@ public class GuiController : MonoBehaviour
         {
             // On the first magnet use, a player with under one diamond is given one for free, so
             // the first use always goes ahead.
-            if (PlayerData.PlayerStatisticData.CountUsingMagnit == 0 && (float)PlayerData.PlayerResourcesData.Diamonds < 1f)
+            if (PlayerData.PlayerStatisticData.CountUsingMagnit == 0 && PlayerData.PlayerResourcesData.Diamonds < 1f)
             {
                 PlayerData.PlayerResourcesData.AddMoney(1, TypeMoney.Diamond, false);
             }
 
-            if ((float) PlayerData.PlayerResourcesData.Diamonds < 1f)
+            if (PlayerData.PlayerResourcesData.Diamonds < 1f)
             {
                 OpenNoDiamondsPopup();
                 return;
@@ -208,15 +208,13 @@ public class GuiController : MonoBehaviour
     public BasePopup OpenNoCoinsPopup()
     {
         guiUnblurController.SetUnblurMoneyInformation();
-        var popup = OpenPopup(TypePopup.NoCoins);
-        return popup;
+        return OpenPopup(TypePopup.NoCoins);
     }
 
     public BasePopup OpenNoDiamondsPopup()
     {
         guiUnblurController.SetUnblurMoneyInformation();
-        var popup = OpenPopup(TypePopup.NoDiamonds);
-        return popup;
+        return OpenPopup(TypePopup.NoDiamonds);
     }
 
     public void OpenNoGoodsInformation(string text) => ((NoGoodsInformationPopup) OpenPopup(TypePopup.NoGoodsInformation))

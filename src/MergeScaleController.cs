@@ -41,7 +41,7 @@ public class MergeScaleController : MonoBehaviour
             SoundController.Play2D(instance.ScaleIsFullSound);
         }
         // Example: 5 merges out of 20 give a fill of 0.25.
-        instance.mergeProgress.SetNewAmmount(((float)PlayerData.PlayerProgressData.MergeCount) / instance.improvementLevelInfo.Value);
+        instance.mergeProgress.SetNewAmmount(PlayerData.PlayerProgressData.MergeCount / instance.improvementLevelInfo.Value);
     }
 
     public static void Refresh()

@@ -49,8 +49,7 @@ public class MergeScenario : MonoBehaviour, ITutorialScenario
 		tutorialHand.StopMove();
 		tutorialHand.StopClicking();
 		
-		Vector3 farPosition = tutorialHand.GetFarPosition();
-		tutorialHand.Move(farPosition, 0.6f);
+		tutorialHand.Move(tutorialHand.GetFarPosition(), 0.6f);
 	
 		// The second capsule is taken from index 0 as well, so the first must no longer be active
 		// here.

@@ -15,7 +15,7 @@ public class OfferContinueX2Popup : FallAnimationPopup
     private void AdRewardShowedHandler()
     {
         Analitics.AdsShowDoubleCoins(1);
-        TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, (int)Constants.DoubleCoinsTime);
+        TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, Constants.DoubleCoinsTime);
         GuiController.Instance.OpenDoubleCoinsPopup();
         PlayerData.Save();
     }

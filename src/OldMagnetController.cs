@@ -71,7 +71,7 @@ public class OldMagnetController : MonoBehaviour
     {
         for(int i = 0; i < catsInMagnetZone.Count; i++)
         {
-            catsInMagnetZone[i].transform.SetParent(catsParent); ;
+            catsInMagnetZone[i].transform.SetParent(catsParent);
         }
         catsInMagnetZone = null;
     }

@@ -25,8 +25,7 @@ public class PanelRelateToBannerController : MonoBehaviour
         y = bannerHeight;
         width = Screen.width;
         height = Screen.height - bannerHeight;
-        var ret = new Rect(x, y, width, height);
-        return ret;
+        return new Rect(x, y, width, height);
     }
 
     int CalculateBannerHeight()

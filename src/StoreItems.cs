@@ -74,9 +74,7 @@ public class StoreItems : ScriptableObject
 
 	public static Sprite FindGoodsSprite(int countGoods, TypeMoney typeMoneyGoods)
 	{
-		var result =
-			Current.All.FirstOrDefault(x => x.CountGoods == countGoods && x.TypeMoney == typeMoneyGoods).Ico;
-		return result;
+		return Current.All.FirstOrDefault(x => x.CountGoods == countGoods && x.TypeMoney == typeMoneyGoods).Ico;
 	}
 
 	/// <summary>
@@ -89,14 +87,14 @@ public class StoreItems : ScriptableObject
 	{
 		string Log = string.Empty;
 		int index = 0;
-		All.ForEach(key =>
+		All.ForEach(item =>
 		{
 			if (index == 0) { index++; return; }
-			var itemSplit = key.Key.Split('.');
+			var itemSplit = item.Key.Split('.');
 			if (itemSplit.Length == 0) return;
 			var lastName = itemSplit.ToList().Last();
-			key.Key = string.Format ("{0}.{1}", Application.identifier, lastName);
-			Log += string.Format ("{0}\n", key.Key);
+			item.Key = string.Format ("{0}.{1}", Application.identifier, lastName);
+			Log += string.Format ("{0}\n", item.Key);
 			index++;
 		});
 		Debug.Log(Log);

@@ -76,8 +76,8 @@ public class StoreLogic : IStoreLogic
 
 	public void SetSounds(SoundName soundFine, SoundName soundFatal) 
 	{
-		Store.SoundFine = (string)soundFine;
-		Store.SoundFatal = (string)soundFatal;
+		Store.SoundFine = soundFine;
+		Store.SoundFatal = soundFatal;
 	}
 
 	public void RestorePurchases()

@@ -41,8 +41,7 @@ public class SynchronizedTime : MonoBehaviour
         instance = this;
 
         // Whole Unix seconds; fractions dropped.
-        var d = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-        startExternalTime = (double)d;
+        startExternalTime = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
         IsTimeSynced = false;
         
         StartCoroutine(TimeSyncer());

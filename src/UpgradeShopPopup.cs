@@ -63,7 +63,7 @@ public class UpgradeShopPopup : FallAnimationPopup
     {
         Analitics.AdsShowDoubleCoins(0);
         // The timer is created before saving so the running boost is persisted.
-        TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, (int)Constants.DoubleCoinsTime);
+        TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, Constants.DoubleCoinsTime);
 
         BasePopup popup = GuiController.Instance.OpenDoubleCoinsPopup();
         Action action = () => GuiController.Instance.OpenUpgradePopup();
