@@ -36,7 +36,7 @@ public static class Program
         return 0;
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

@@ -34,10 +34,7 @@ public class IsolatedGame
     // A time server of our own, its clock moved on; the game asks it from now on.
     public static IDisposable Serve(double offset)
     {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
-        listener.Stop();
+        var port = Program.FreePort();
         Environment.SetEnvironmentVariable("TIME_SERVER_URL", "http://127.0.0.1:" + port);
         return TimeServerStandIn.TimeServer.Start(port, offset);
     }
